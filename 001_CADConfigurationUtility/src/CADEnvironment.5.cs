@@ -89,7 +89,7 @@ namespace CADConfigurationUtility
                                     // priority over DirectModeler if both are present. The choice
                                     // is kept in _spaceClaimType, so later calls in this run
                                     // report the same product.
-                                    if (_spaceClaimType == eSpaceClaimConfigurationSource.None)
+                                    if (_spaceClaimType == eSpaceClaimConfigurationSource.NotSelected)
                                     {
                                         if (SCManager.IsSpaceClaimEngineeringPresent)
                                         {
@@ -114,7 +114,7 @@ namespace CADConfigurationUtility
                                 }
                                 else
                                 {
-                                    if (_spaceClaimType == eSpaceClaimConfigurationSource.None)
+                                    if (_spaceClaimType == eSpaceClaimConfigurationSource.NotSelected)
                                     {
                                         if (SCManager.IsSpaceClaimEngineeringPresent)
                                         {
@@ -148,7 +148,7 @@ namespace CADConfigurationUtility
                             {
                                 if (bSeDirRegResult && bSxpXmlSuccess != false)
                                 {
-                                    if (_spaceClaimType == eSpaceClaimConfigurationSource.None)
+                                    if (_spaceClaimType == eSpaceClaimConfigurationSource.NotSelected)
                                     {
                                         if (SCManager.IsSpaceClaimEngineeringPresent)
                                         {
@@ -171,7 +171,7 @@ namespace CADConfigurationUtility
                                 }
                                 else
                                 {
-                                    if (_spaceClaimType == eSpaceClaimConfigurationSource.None)
+                                    if (_spaceClaimType == eSpaceClaimConfigurationSource.NotSelected)
                                     {
 
                                         if (_spaceClaimType == eSpaceClaimConfigurationSource.Engineering)

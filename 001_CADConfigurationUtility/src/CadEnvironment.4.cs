@@ -1,4 +1,4 @@
-using Melviren.Utilities;
+using Melmedex.Utilities;
 using System;
 using System.IO;
 
@@ -205,7 +205,7 @@ namespace CADConfigurationUtility
 
                     // Only an unspecified source is resolved. An explicitly requested Engineering
                     // or DirectModeler type is kept as given.
-                    if (this._spaceClaimType == eSpaceClaimConfigurationSource.Default)
+                    if (this._spaceClaimType == eSpaceClaimConfigurationSource.NotSelected)
                     {
                         if (spaceClaimConfig.IsSpaceClaimEngineeringPresent)
                             this._spaceClaimType = eSpaceClaimConfigurationSource.Engineering;

@@ -3,7 +3,6 @@ using System.IO;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Registry;
 using Microsoft.Win32;
-using ProductCatalog.AWP;
 
 namespace CADConfigurationUtility
 {

@@ -2,13 +2,10 @@ using System;
 using System.IO;
 using System.Diagnostics;
 
-using Melviren.Utilities;
+using Melmedex.Utilities;
 
-using CAE_AddIn_Interface;
 using Microsoft.Win32;
 
-using MELMEDEX.CAD.Install.VersionProvider;
-using MELMEDEX.CAD.Install.CadConfigLib;
 
 namespace CADConfigurationUtility
 {
@@ -20,7 +17,7 @@ namespace CADConfigurationUtility
         /// silent. Success is recorded in packageConfigState. Any exception from the main body is
         /// logged and reported as "not configured" rather than thrown.
         /// </summary>
-        private void configureWBCreoProducts(bool bIsAdminInstall, ref SolidWorksConfig.InstalledConfiguredPackages packageConfigState)
+        private void configureWBCreoProducts(bool bIsAdminInstall, ref InstalledConfiguredPackages packageConfigState)
         {
             // This block only writes diagnostics to the log, and any failure in it is logged
             // without stopping configuration.

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Melviren.Utilities;
+using Melmedex.Utilities;
 
 namespace CADConfigurationUtility
 {

@@ -2,13 +2,10 @@ using System;
 using System.IO;
 using System.Security.AccessControl;
 using Microsoft.Win32;
-using Melviren.Utility;
-using Helpers;
 using System.Windows.Forms;
 using System.Threading;
 using System.Security;
 using System.Reflection;
-using CADConfigUtilityReleaseValues;
 
 
 namespace CADConfigurationUtility

@@ -4,7 +4,7 @@ using System.Reflection;
 using System.Xml;
 using System.IO;
 using Microsoft.Win32;
-using Melviren.Utilities;
+using Melmedex.Utilities;
 
 namespace CADConfigurationUtility
 {

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using Microsoft.Win32;
 using Melmedex.Utilities.Registry;
+using RegistryKey = Microsoft.Win32.RegistryKey;
 using Melmedex.Utilities;
 
 namespace CADConfigurationUtility

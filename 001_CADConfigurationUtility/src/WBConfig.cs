@@ -11,8 +11,8 @@ using System.Security.Principal;
 using Melmedex.Utilities;
 using Microsoft.Win32;
 using Melmedex.Utilities.Registry;
+using RegistryKey = Microsoft.Win32.RegistryKey;
 using System.Management;
-using Melmedex.Framework.Utilities;
 
 namespace CADConfigurationUtility
 {
@@ -187,7 +187,7 @@ namespace CADConfigurationUtility
             {
                 codebase_fileprefix += SpaceClaimEngineeringConfiguration.Location;
             }
-            else if (source == eSpaceClaimConfigurationSource.Auto)
+            else if (source == eSpaceClaimConfigurationSource.NotSelected)
             {
                 if (IsSpaceClaimEngineeringPresent)
                 {

@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace CADConfigurationUtility.Tests
+{
+    /// <summary>
+    /// A private copy of the built install tree (out/v231) with its own HOME and Mono registry,
+    /// in which the programs are run as their users run them.
+    /// </summary>
+    public sealed class InstallTree : IDisposable
+    {
+        public readonly string Top;
+        public readonly string Root;
+        public readonly string Home;
+        public readonly string BinDir;
+
+        public InstallTree()
+        {
+            string built = typeof(InstallTree).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "InstallRoot").Value;
+            Top = Path.Combine(Path.GetTempPath(), "cadcfg-" + Guid.NewGuid().ToString("N"));
+            Root = Path.Combine(Top, "v231");
+            Home = Path.Combine(Top, "home");
+            BinDir = Path.Combine(Root, "aisol", "CADIntegration", "bin", "linx64");
+            Copy(built, Root);
+            Directory.CreateDirectory(Home);
+        }
+
+        private static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string dir in Directory.GetDirectories(from))
+                Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
+        }
+
+        /// <summary>Runs the console program with the arguments; returns its exit code and its output.</summary>
+        public int Run(out string output, params string[] args)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(BinDir, "CADConfigurationUtility.exe") + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.EnvironmentVariables["HOME"] = Home;
+            info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(Home, "mono-registry");
+            using (Process process = Process.Start(info))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                output = process.StandardOutput.ReadToEnd() + error.Result;
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Top, true); } catch (IOException) { }
+        }
+    }
+}
