@@ -58,7 +58,7 @@ namespace Melmedex.Utilities.Registry
         {
             get
             {
-                string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                string home = Environment.GetEnvironmentVariable("HOME") ?? Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
                 string release = ApplicationConfiguration.DefaultConfiguration.VersionInfo.DirectoryString;
                 return Path.Combine(Path.Combine(home, ".melmedex"), release) + Path.DirectorySeparatorChar;
             }
