@@ -831,14 +831,14 @@ namespace CADConfigurationUtility
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Creo.Software.XML")
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\SolidWorks.Software.XML")
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\SolidEdge.Software.XML")
-                                        || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\DWG.Software.XML")
+                                        || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\AutoCAD.Software.XML")
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Teamcenter.Software.XML")
-                                        || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Catia4.Software.XML")
-                                        || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Catia6.Software.XML")
+                                        || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\CatiaV4.Software.XML")
+                                        || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\CatiaV6.Software.XML")
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\IGES.Software.XML")
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\ACIS.Software.XML")
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\JTOpen.Software.XML")
-                                        || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Parsolid.Software.XML")
+                                        || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Parasolid.Software.XML")
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\STEP.Software.XML")
                                         || File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\STL.Software.XML"))
                                     {
@@ -877,7 +877,7 @@ namespace CADConfigurationUtility
                                         {
                                             _configurationResultsStr = _configurationResultsStr + "\n\tSolidEdge ";
                                         }
-                                        if (File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\DWG.Software.XML") && _bConfigureACADProducts==true)
+                                        if (File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\AutoCAD.Software.XML") && _bConfigureACADProducts==true)
                                         {
                                             _configurationResultsStr = _configurationResultsStr + "\n\tAutoCAD";
                                         }
@@ -885,11 +885,11 @@ namespace CADConfigurationUtility
                                         {
                                             _configurationResultsStr = _configurationResultsStr + "\n\tTeamcenter";
                                         }
-                                        if (File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Catia4.Software.XML") && _bConfigureCatia4 == true)
+                                        if (File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\CatiaV4.Software.XML") && _bConfigureCatia4 == true)
                                         {
                                             _configurationResultsStr = _configurationResultsStr + "\n\tCatiaV4";
                                         }
-                                        if (File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Catia6.Software.XML") && _bConfigureCatia6 == true)
+                                        if (File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\CatiaV6.Software.XML") && _bConfigureCatia6 == true)
                                         {
                                             _configurationResultsStr = _configurationResultsStr + "\n\tCatiaV6";
                                         }
@@ -905,7 +905,7 @@ namespace CADConfigurationUtility
                                         {
                                             _configurationResultsStr = _configurationResultsStr + "\n\tSTEP";
                                         }
-                                        if (File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Parsolid.Software.XML") && _bConfigureParasolid == true)
+                                        if (File.Exists(RgyAccess.Registry.Registry.UserFileFolder + @"\append\Parasolid.Software.XML") && _bConfigureParasolid == true)
                                         {
                                             _configurationResultsStr = _configurationResultsStr + "\n\tParasolid";
                                         }

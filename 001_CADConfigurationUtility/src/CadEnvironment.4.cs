@@ -789,8 +789,8 @@ namespace CADConfigurationUtility
                         // result is success only when all three return true.
                         bool bGenericRevitConfigurationSuccessful = rc.createMelvirenRegistryXML2(
                             rc.getDllPath(), _bConfigForOnlyAdminUser, rc.getProgId(),
-                            eSupportedCADTypes.AutoCAD, _bIsAdmin, _bIsAdminInstall,
-                            _bIsNetworkInstall, "AutoCAD", null, _bIsUNIX);
+                            eSupportedCADTypes.Revit, _bIsAdmin, _bIsAdminInstall,
+                            _bIsNetworkInstall, "Revit", null, _bIsUNIX);
 
                         bool bComponentCreationSuccessful = rc.createComponentXML(_bIsAdmin, _bIsAdminInstall, _bConfigForOnlyAdminUser, _bIsNetworkInstall);
                         bool bAddinSuccessful = rc.createAddinFile();

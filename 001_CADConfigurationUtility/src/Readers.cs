@@ -501,7 +501,7 @@ namespace CADConfigurationUtility
 
         /// <summary>
         /// Registering writes through createMelvirenRegistryXML2 in the base class, while
-        /// unregistering deletes Catia4.Software.XML directly. Both must point at the same place
+        /// unregistering deletes CatiaV4.Software.XML directly. Both must point at the same place
         /// for a later unconfigure to find the file.
         /// </summary>
         public bool melvirenRegisterCatiaV4(bool bUnconfigure)
@@ -515,7 +515,7 @@ namespace CADConfigurationUtility
             {
                 bNotConfig = false;
                 string registryFilePath = getRegistryPath();
-                registryFilePath += @"\append\Catia4.Software.XML";
+                registryFilePath += @"\append\CatiaV4.Software.XML";
 
                 if (bUnconfigure == false)
                 {
@@ -559,7 +559,7 @@ namespace CADConfigurationUtility
             {
                 bNotConfig = false;
                 string registryFilePath = getRegistryPath();
-                registryFilePath += @"\append\Catia6.Software.XML";
+                registryFilePath += @"\append\CatiaV6.Software.XML";
 
                 if (bUnconfigure == false)
                 {

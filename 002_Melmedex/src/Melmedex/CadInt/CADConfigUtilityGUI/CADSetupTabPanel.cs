@@ -1428,7 +1428,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             // name when the key or the value is missing, or when the read throws.
             try
             {
-                Melmedex.Utilities.Registry.RegistryKey hkey = Melmedex.Utilities.Registry.Registry.OpenKey(@"SOFTWARE\MELMEDEX, Inc.\v182\CADIntegration\PlugIns\Teamcenter");
+                Melmedex.Utilities.Registry.RegistryKey hkey = Melmedex.Utilities.Registry.Registry.OpenKey(@"SOFTWARE\MELMEDEX, Inc.\" + ReleaseValues.GetReleaseNumberV() + @"\CADIntegration\PlugIns\Teamcenter");
 
                 installedDiscriminator = (string)hkey.GetValue("TeamcenterDiscriminator");
                 if (installedDiscriminator == null)
