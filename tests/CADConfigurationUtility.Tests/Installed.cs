@@ -30,6 +30,7 @@ namespace CADConfigurationUtility.Tests
                 }
                 return null;
             };
+            AppDomain.CurrentDomain.DomainUnload += (sender, args) => Tree.Dispose(); // xunit runs .NET Framework tests in their own domain, whose end ProcessExit does not see
             AppDomain.CurrentDomain.ProcessExit += (sender, args) => Tree.Dispose();
         }
 
