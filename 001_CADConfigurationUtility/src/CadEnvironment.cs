@@ -155,9 +155,10 @@ namespace CADConfigurationUtility
                 _bConfigureIcemUgProducts = true;
             }
 
-            // The privilege-file check runs while _bIsUNIX still holds its initial false, so the
-            // Windows path form is used. The ADMIN_INSTALL line is logged even when only the
-            // privilege file made this an admin install.
+            // The privilege-file check needs the platform's path form, so _bIsUNIX is set first.
+            // The ADMIN_INSTALL line is logged even when only the privilege file made this an
+            // admin install.
+            _bIsUNIX = Environment.OSVersion.Platform == PlatformID.Unix;
             if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ADMIN_INSTALL")) || determineMostRecentInstallIsAdmin())
             {
                 _argsList += "Environment Variable: ADMIN_INSTALL" + Environment.NewLine;
