@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -16,6 +17,11 @@ namespace CADConfigurationUtility.Tests
         public readonly string Root;
         public readonly string Home;
         public readonly string BinDir;
+        /// <summary>The stand-in NX install (stubs/nx), used in place.</summary>
+        public readonly string Nx;
+        /// <summary>Environment variables set for each run besides HOME and MONO_REGISTRY_PATH.</summary>
+        public readonly Dictionary<string, string> Variables = new Dictionary<string, string>();
+        private bool asNormalUser;
 
         public InstallTree()
         {
@@ -24,8 +30,20 @@ namespace CADConfigurationUtility.Tests
             Root = Path.Combine(Top, "v231");
             Home = Path.Combine(Top, "home");
             BinDir = Path.Combine(Root, "aisol", "CADIntegration", "bin", "linx64");
+            Nx = Path.GetFullPath(Path.Combine(built, "../../stubs/nx"));
             Copy(built, Root);
             Directory.CreateDirectory(Home);
+        }
+
+        /// <summary>
+        /// Later runs are made as the unprivileged user nobody (the tests run as root, whom Mono
+        /// counts as Administrator); the tree is made writable for it.
+        /// </summary>
+        public void RunAsNormalUser()
+        {
+            using (Process chmod = Process.Start("chmod", "-R a+rwX \"" + Top + "\""))
+                chmod.WaitForExit();
+            asNormalUser = true;
         }
 
         private static void Copy(string from, string to)
@@ -48,6 +66,13 @@ namespace CADConfigurationUtility.Tests
             };
             info.EnvironmentVariables["HOME"] = Home;
             info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(Home, "mono-registry");
+            foreach (KeyValuePair<string, string> variable in Variables)
+                info.EnvironmentVariables[variable.Key] = variable.Value;
+            if (asNormalUser)
+            {
+                info.Arguments = "--reuid=nobody --regid=nogroup --clear-groups mono " + info.Arguments;
+                info.FileName = "setpriv";
+            }
             using (Process process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();
