@@ -17,7 +17,7 @@ namespace CADConfigurationUtility.Tests
         public readonly string Root;
         public readonly string Home;
         public readonly string BinDir;
-        /// <summary>The stand-in NX install (stubs/nx), used in place.</summary>
+        /// <summary>A copy of the stand-in NX install (stubs/nx).</summary>
         public readonly string Nx;
         /// <summary>Environment variables set for each run besides HOME and MONO_REGISTRY_PATH.</summary>
         public readonly Dictionary<string, string> Variables = new Dictionary<string, string>();
@@ -30,8 +30,9 @@ namespace CADConfigurationUtility.Tests
             Root = Path.Combine(Top, "v231");
             Home = Path.Combine(Top, "home");
             BinDir = Path.Combine(Root, "aisol", "CADIntegration", "bin", "linx64");
-            Nx = Path.GetFullPath(Path.Combine(built, "../../stubs/nx"));
+            Nx = Path.Combine(Top, "nx");
             Copy(built, Root);
+            Copy(Path.Combine(built, "../../stubs/nx"), Nx);
             Directory.CreateDirectory(Home);
         }
 
