@@ -91,8 +91,10 @@ namespace Melmedex.Utilities.Registry
             {
                 if (!Directory.Exists(folder))
                     continue;
-                foreach (string file in Directory.GetFiles(folder, "*.xml", SearchOption.TopDirectoryOnly))
+                foreach (string file in Directory.GetFiles(folder))
                 {
+                    if (!file.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
+                        continue;
                     XmlElement key = FindKey(file, names);
                     if (key != null)
                         found.Add(key);
