@@ -34,6 +34,8 @@ namespace CADConfigurationUtility.Tests
             Copy(built, Root);
             Copy(Path.Combine(built, "../../stubs/nx"), Nx);
             Directory.CreateDirectory(Home);
+            // As in an NX user's shell; without it a run asks aisol/.workbench and logs that to /tmp.
+            Variables["UGII_BASE_DIR"] = Nx;
         }
 
         /// <summary>

@@ -7,16 +7,13 @@ namespace CADConfigurationUtility.Tests
     /// <summary>
     /// The Linux configuration jobs, run as their users run them: a normal user (nobody), whose
     /// registry files go to ~/.melmedex/v231/append, and root on an admin install, whose go to the
-    /// install's shared commonfiles/registry/linx64/append. UGII_BASE_DIR names the stand-in NX in
-    /// the environment, as in an NX user's shell. Until the string table lands the printed lines
-    /// are the bare product names (the texts after them are empty).
+    /// install's shared commonfiles/registry/linx64/append.
     /// </summary>
     public class LinuxJobsTests
     {
         private static InstallTree NormalUserTree()
         {
             var tree = new InstallTree();
-            tree.Variables["UGII_BASE_DIR"] = tree.Nx;
             tree.RunAsNormalUser();
             return tree;
         }
@@ -45,7 +42,7 @@ namespace CADConfigurationUtility.Tests
             {
                 string output;
                 Assert.Equal(0, tree.Run(out output, "-UG_CONFIG_WB", "-UGII_BASE_DIR", tree.Nx));
-                Assert.Contains("NX  Workbench PlugIn", output);
+                Assert.Contains("NX  Workbench PlugIn configured successfully", output);
                 Assert.True(File.Exists(UserAppend(tree, "NX.Software.XML")));
                 // ug_inspect's version line (NX 10) picks the reader library.
                 Assert.Contains("/aisol/dll/linx64/libdsug100readercom.so", File.ReadAllText(UserAppend(tree, "NX.Component.XML")));
@@ -62,7 +59,7 @@ namespace CADConfigurationUtility.Tests
             {
                 string output;
                 Assert.Equal(0, tree.Run(out output, "-UG_CONFIG_WB", "-UGII_BASE_DIR", tree.Home));
-                Assert.Contains("NX  Workbench PlugIn", output);
+                Assert.Contains("NX  Workbench PlugIn not configured -- the NX installation was not found", output);
                 Assert.Contains(tree.Home + "/ugii/ugschema does not exist", File.ReadAllText(Path.Combine(tree.Top, "CADConfigurationMgr.log")));
                 Assert.False(File.Exists(UserAppend(tree, "NX.Software.XML")));
                 Assert.Equal("False", NxConfiguredInStatusFile(tree));
@@ -76,7 +73,7 @@ namespace CADConfigurationUtility.Tests
             {
                 string output;
                 Assert.Equal(0, tree.Run(out output, "-CATIA_READER"));
-                Assert.Contains("CATIAV5 Workbench Reader", output);
+                Assert.Contains("CATIAV5 Workbench Reader configured successfully", output);
                 Assert.True(File.Exists(UserAppend(tree, "Datakit.Component.XML")));
                 Assert.True(File.Exists(UserAppend(tree, "CatiaV5.Software.XML")));
             }
@@ -89,7 +86,7 @@ namespace CADConfigurationUtility.Tests
             {
                 string output;
                 Assert.Equal(0, tree.Run(out output, "-STL_CONFIG"));
-                Assert.Contains("STL Workbench Reader", output);
+                Assert.Contains("STL Workbench Reader configured successfully", output);
                 Assert.True(File.Exists(UserAppend(tree, "STL.Software.XML")));
             }
         }
@@ -103,7 +100,7 @@ namespace CADConfigurationUtility.Tests
                 tree.Run(out output, "-UG_CONFIG_WB", "-UGII_BASE_DIR", tree.Nx);
                 Assert.True(File.Exists(UserAppend(tree, "NX.Software.XML")));
                 Assert.Equal(0, tree.Run(out output, "-UNCONFIGURE_SPECIFIED", "-UG_CONFIG_WB", "-UGII_BASE_DIR", tree.Nx));
-                Assert.Contains("NX  Workbench PlugIn", output);
+                Assert.Contains("NX  Workbench PlugIn unconfigured successfully", output);
                 Assert.False(File.Exists(UserAppend(tree, "NX.Software.XML")));
                 Assert.Equal("False", NxConfiguredInStatusFile(tree));
             }
@@ -118,7 +115,7 @@ namespace CADConfigurationUtility.Tests
                 tree.Run(out output, "-UG_CONFIG_WB");
                 Assert.Equal("True", NxConfiguredInStatusFile(tree));
                 Assert.Equal(0, tree.Run(out output, "-UNCONFIGURE"));
-                Assert.Contains("NX  Workbench PlugIn", output);
+                Assert.Contains("NX  Workbench PlugIn unconfigured successfully", output);
                 Assert.False(File.Exists(UserAppend(tree, "NX.Software.XML")));
                 Assert.Equal("False", NxConfiguredInStatusFile(tree));
             }
@@ -129,16 +126,16 @@ namespace CADConfigurationUtility.Tests
         {
             using (var tree = new InstallTree())
             {
-                tree.Variables["UGII_BASE_DIR"] = tree.Nx;
-                Directory.CreateDirectory(Path.Combine(tree.Root, "commonfiles", "tools", "linx64"));
+                    Directory.CreateDirectory(Path.Combine(tree.Root, "commonfiles", "tools", "linx64"));
                 File.WriteAllText(Path.Combine(tree.Root, "commonfiles", "tools", "linx64", "uninstallPriv.txt"), "Admin");
                 string output;
                 Assert.Equal(0, tree.Run(out output, "-UG_CONFIG_WB", "-UGII_BASE_DIR", tree.Nx));
-                Assert.Contains("NX  Workbench PlugIn", output);
+                Assert.Contains("NX  Workbench PlugIn configured successfully", output);
                 Assert.True(File.Exists(SharedAppend(tree, "NX.Software.XML")));
                 Assert.True(File.Exists(SharedAppend(tree, "NX.Component.XML")));
                 Assert.False(Directory.Exists(Path.Combine(tree.Home, ".melmedex")));
                 Assert.Equal(0, tree.Run(out output, "-UNCONFIGURE_SPECIFIED", "-UG_CONFIG_WB", "-UGII_BASE_DIR", tree.Nx));
+                Assert.Contains("NX  Workbench PlugIn unconfigured successfully", output);
                 Assert.False(File.Exists(SharedAppend(tree, "NX.Software.XML")));
                 Assert.Equal("False", NxConfiguredInStatusFile(tree));
             }
