@@ -2960,20 +2960,20 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                         if (_scEngineerRadioButton.IsChecked)
                         {
                             _CadEnvironment.SpaceClaimType = 
-                                eSpaceClaimConfigurationSource.UseEngineerInstall;
+                                eSpaceClaimConfigurationSource.Engineering;
                             _CadEnvironment.SpaceClaimProducts = true;
                         }
                         else
                         {
                             _CadEnvironment.SpaceClaimType =
-                                eSpaceClaimConfigurationSource.UseDirectModeler;
+                                eSpaceClaimConfigurationSource.DirectModeler;
                             _CadEnvironment.SpaceClaimProducts = true;
                         }
                     }
                     else
                     {
                         _CadEnvironment.SpaceClaimType =
-                                eSpaceClaimConfigurationSource.UseDirectModeler;
+                                eSpaceClaimConfigurationSource.DirectModeler;
                         _CadEnvironment.SpaceClaimProducts = true;
                     }
                 }
@@ -3293,20 +3293,20 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                         if (_scEngineerRadioButton.IsChecked)
                         {
                             _CadEnvironment.SpaceClaimType =
-                                eSpaceClaimConfigurationSource.UseEngineerInstall;
+                                eSpaceClaimConfigurationSource.Engineering;
                             _CadEnvironment.SpaceClaimProducts = true;
                         }
                         else
                         {
                             _CadEnvironment.SpaceClaimType =
-                                eSpaceClaimConfigurationSource.UseDirectModeler;
+                                eSpaceClaimConfigurationSource.DirectModeler;
                             _CadEnvironment.SpaceClaimProducts = true;
                         }
                     }
                     else
                     {
                         _CadEnvironment.SpaceClaimType =
-                                eSpaceClaimConfigurationSource.UseDirectModeler;
+                                eSpaceClaimConfigurationSource.DirectModeler;
                         _CadEnvironment.SpaceClaimProducts = true;
                     }
                 }
