@@ -17,6 +17,7 @@ namespace CADConfigurationUtility.Tests
         static Installed()
         {
             Environment.SetEnvironmentVariable("HOME", Tree.Home);
+            Environment.SetEnvironmentVariable("UGII_BASE_DIR", Tree.Nx);
             AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
             {
                 string file = new AssemblyName(args.Name).Name + ".dll";
