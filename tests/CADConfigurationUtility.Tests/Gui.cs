@@ -43,9 +43,6 @@ namespace CADConfigurationUtility.Tests
 
         public Gui()
         {
-            // As the installer leaves it: the status file goes to commonfiles/CAD, the old log to TEMP.
-            Directory.CreateDirectory(Path.Combine(Installed.Tree.Root, "commonfiles", "CAD"));
-            System.Environment.SetEnvironmentVariable("TEMP", Installed.Tree.Top);
             MessageBox.Answer = text => { Messages.Add(text); return Answer; };
             var shown = new ManualResetEvent(false);
             uiWork.Add(() =>
@@ -125,7 +122,6 @@ namespace CADConfigurationUtility.Tests
             ended.WaitOne();
             MessageBox.Answer = null;
             FolderBrowserDialog.Choose = null;
-            System.Environment.SetEnvironmentVariable("TEMP", null);
         }
     }
 }

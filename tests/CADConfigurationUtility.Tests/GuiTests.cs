@@ -186,17 +186,7 @@ namespace CADConfigurationUtility.Tests
         {
             using (var tree = new InstallTree())
             {
-                Directory.CreateDirectory(Path.Combine(tree.Root, "commonfiles", "CAD"));
-                var info = new ProcessStartInfo("mono", "\"" + Path.Combine(tree.BinDir, "CADConfigUtilityGUI.exe") + "\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true,
-                };
-                info.EnvironmentVariables["HOME"] = tree.Home;
-                info.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(tree.Home, "mono-registry");
-                info.EnvironmentVariables["TEMP"] = tree.Top;
-                info.EnvironmentVariables["UGII_BASE_DIR"] = tree.Nx;
+                ProcessStartInfo info = tree.StartInfo("CADConfigUtilityGUI.exe");
                 var output = new StringBuilder();
                 using (Process process = Process.Start(info))
                 {

@@ -36,6 +36,8 @@ namespace CADConfigurationUtility.Tests
             Directory.CreateDirectory(Home);
             // As in an NX user's shell; without it a run asks aisol/.workbench and logs that to /tmp.
             Variables["UGII_BASE_DIR"] = Nx;
+            // Where a run keeps the previous log; without it that goes to /tmp.
+            Variables["TEMP"] = Top;
         }
 
         /// <summary>
@@ -58,10 +60,10 @@ namespace CADConfigurationUtility.Tests
                 Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
         }
 
-        /// <summary>Runs the console program with the arguments; returns its exit code and its output.</summary>
-        public int Run(out string output, params string[] args)
+        /// <summary>Starts one of the programs of this tree with this tree's HOME, Mono registry, TEMP and Variables.</summary>
+        public ProcessStartInfo StartInfo(string program, params string[] args)
         {
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(BinDir, "CADConfigurationUtility.exe") + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(BinDir, program) + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -76,6 +78,13 @@ namespace CADConfigurationUtility.Tests
                 info.Arguments = "--reuid=nobody --regid=nogroup --clear-groups mono " + info.Arguments;
                 info.FileName = "setpriv";
             }
+            return info;
+        }
+
+        /// <summary>Runs the console program with the arguments; returns its exit code and its output.</summary>
+        public int Run(out string output, params string[] args)
+        {
+            ProcessStartInfo info = StartInfo("CADConfigurationUtility.exe", args);
             using (Process process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();

@@ -17,7 +17,8 @@ namespace CADConfigurationUtility.Tests
         static Installed()
         {
             Environment.SetEnvironmentVariable("HOME", Tree.Home);
-            Environment.SetEnvironmentVariable("UGII_BASE_DIR", Tree.Nx);
+            foreach (var variable in Tree.Variables)
+                Environment.SetEnvironmentVariable(variable.Key, variable.Value);
             AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
             {
                 string file = new AssemblyName(args.Name).Name + ".dll";
