@@ -114,26 +114,24 @@ namespace Melmedex.Utilities.Registry
             {
                 return null;
             }
-            XmlElement level = doc.DocumentElement;
+            // Each level of the path is a KEY inside the KEYS of the level above; the document itself holds the top KEYS.
+            XmlNode level = doc;
             foreach (string name in names)
             {
-                XmlElement next = null;
-                if (level != null)
+                XmlNode next = null;
+                foreach (XmlNode node in level.SelectNodes("KEYS/KEY"))
                 {
-                    foreach (XmlNode node in level.SelectNodes(level == doc.DocumentElement && level.Name == "KEYS" ? "KEY" : "KEYS/KEY"))
+                    if (string.Equals(((XmlElement)node).GetAttribute("ObjectName"), name, StringComparison.OrdinalIgnoreCase))
                     {
-                        if (string.Equals(((XmlElement)node).GetAttribute("ObjectName"), name, StringComparison.OrdinalIgnoreCase))
-                        {
-                            next = (XmlElement)node;
-                            break;
-                        }
+                        next = node;
+                        break;
                     }
                 }
                 if (next == null)
                     return null;
                 level = next;
             }
-            return level;
+            return level as XmlElement;
         }
     }
 }
