@@ -136,10 +136,12 @@ namespace CADConfigurationUtility
                 catch (Exception e)
                 {
                     e.ToString();
+                    Console.WriteLine("Exception caught in configureCadTools");
+                    return -1;
                 }
             }
-            // Returns 0 even when collection or configuration fails. Only the missing-folder and
-            // security checks yield -1.
+            // Returns 0 even when collection fails. The missing-folder and security checks, and an
+            // exception out of configuration, yield -1.
             return 0;
         }
 

@@ -174,7 +174,7 @@ namespace CADConfigurationUtility
                                     if (_spaceClaimType == eSpaceClaimConfigurationSource.NotSelected)
                                     {
 
-                                        if (_spaceClaimType == eSpaceClaimConfigurationSource.Engineering)
+                                        if (SCManager.IsSpaceClaimEngineeringPresent)
                                         {
                                             spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
                                         }
@@ -560,7 +560,7 @@ namespace CADConfigurationUtility
         /// </summary>
         /// <param name="processDirectory"></param>
         /// <param name="errorsString"></param>
-        public void setAwpRootVariableInProcess(string processDirectory, string errorsString)
+        public void setAwpRootVariableInProcess(string processDirectory, ref string errorsString)
         {
 	      try
             {
@@ -599,7 +599,7 @@ namespace CADConfigurationUtility
         {
             try
             {
-                if (System.Environment.GetEnvironmentVariable("MELVIREN_GENERATE_CCM_ARGSFILE").Length > 0)
+                if (!string.IsNullOrEmpty(System.Environment.GetEnvironmentVariable("MELVIREN_GENERATE_CCM_ARGSFILE")))
                 {
                     // The using block disposes the writer, so the explicit Close is harmless.
                     using (StreamWriter sw = new StreamWriter(_argWriterPath))
@@ -611,8 +611,8 @@ namespace CADConfigurationUtility
             }
             catch
             {
-                string writerPath = System.Environment.GetEnvironmentVariable("TEMP") + "CADConfigurationMgr_InputArguments.log";
-                using (StreamWriter sw = new StreamWriter(_argWriterPath))
+                string writerPath = System.Environment.GetEnvironmentVariable("TEMP") + Path.DirectorySeparatorChar + "CADConfigurationMgr_InputArguments.log";
+                using (StreamWriter sw = new StreamWriter(writerPath))
                 {
                     sw.WriteLine(_argsList);
                     sw.Close();

@@ -461,8 +461,8 @@ namespace CADConfigurationUtility
 
             CADConfig cadConfig = new CADConfig();
 
-            // The argument file and log header are written before the Workbench check. This means
-            // they are produced even when nothing else is configured.
+            // The argument file (when MELVIREN_GENERATE_CCM_ARGSFILE is set) and log header are
+            // written before the Workbench check, even when nothing else is configured.
             writeArgsFile();
 
             writeLogFileHeader(_bIsUNIX, curDir, awProot, appDirStr, _bIsAdmin, _userName, _bUnconfigure, _bIsAdminInstall, ref packageConfigState);

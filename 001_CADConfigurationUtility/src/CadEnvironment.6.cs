@@ -299,10 +299,10 @@ namespace CADConfigurationUtility
             {
                 if ((fileLine.Contains("LD_LIBRARY_PATH")) && (insertLinesAdded == false))
                 {
-                    updatedStringsArray[updatedArrayIdx++] = "";
-                    updatedStringsArray[updatedArrayIdx++] = "UGII_BASE_DIR=" + this._UGInstallLocation;
-                    updatedStringsArray[updatedArrayIdx++] = "export UGII_BASE_DIR";
-                    updatedStringsArray[updatedArrayIdx++] = "";
+                    updatedStringsArray[existingArrayIdx + updatedArrayIdx++] = "";
+                    updatedStringsArray[existingArrayIdx + updatedArrayIdx++] = "UGII_BASE_DIR=" + this._UGInstallLocation;
+                    updatedStringsArray[existingArrayIdx + updatedArrayIdx++] = "export UGII_BASE_DIR";
+                    updatedStringsArray[existingArrayIdx + updatedArrayIdx++] = "";
                     insertLinesAdded = true;
                 }
                 // Each original line is written at the sum of the two counters, so once the four

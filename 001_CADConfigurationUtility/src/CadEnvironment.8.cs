@@ -705,11 +705,11 @@ namespace CADConfigurationUtility
             string chownPath = null;
             if(System.IO.File.Exists("/usr/bin/chown"))
             {
-                chownPath = "/usr/bin/chown ";
+                chownPath = "/usr/bin/chown";
             }
             else if(System.IO.File.Exists("/bin/chown"))
             {
-                chownPath = "/bin/chown ";
+                chownPath = "/bin/chown";
             }
 
             try

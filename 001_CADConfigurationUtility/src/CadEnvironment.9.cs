@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Melmedex.Utilities;
 
 namespace CADConfigurationUtility
@@ -34,10 +35,11 @@ namespace CADConfigurationUtility
                 fileReader.Close();
                 errorLogWriter.WriteLine("closed");
 
-                // The first occurrence of the name is used, even inside a comment or a longer
-                // variable name. If it is absent, IndexOf gives -1 and indexing throws, which the
-                // outer catch turns into null.
-                int index = content.IndexOf(environmentVariableName);
+                // The first line that assigns the name is used; a comment or a longer variable
+                // name does not count. If there is none, the index is -1 and indexing throws,
+                // which the outer catch turns into null.
+                Match assignment = Regex.Match(content, "(?m)^\\s*" + Regex.Escape(environmentVariableName) + "=");
+                int index = assignment.Success ? assignment.Index : -1;
                 while (content[index++] != '=') ;
 
                 int envStartIndex = index;
@@ -187,7 +189,9 @@ namespace CADConfigurationUtility
             string startCommand = "";
 
             DirectoryInfo binFolder = new DirectoryInfo(proeInstallLocation + @"\bin");
-            FileInfo[] psffileinfo = binFolder.GetFiles("*.psf");
+            // Without an install location there is no bin folder to search, and the empty
+            // command is returned.
+            FileInfo[] psffileinfo = binFolder.Exists ? binFolder.GetFiles("*.psf") : new FileInfo[0];
             foreach (FileInfo fileInfo in psffileinfo)
             {
                 using (StreamReader psffileReader = fileInfo.OpenText())

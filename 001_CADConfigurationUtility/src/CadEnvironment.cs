@@ -755,7 +755,7 @@ namespace CADConfigurationUtility
                     {
                         return Path.DirectorySeparatorChar + "tmp" + Path.DirectorySeparatorChar + "CADConfigurationMgr_old.log";
                     }
-                    else if (hasWriteAccessToFolder(ReleaseValues.GetAWPRoot() + Path.DirectorySeparatorChar + ".." + Path.DirectorySeparatorChar + "CADConfigurationMgr_old.log"))
+                    else if (hasWriteAccessToFolder(ReleaseValues.GetAWPRoot() + Path.DirectorySeparatorChar + ".."))
                     {
                         return ReleaseValues.GetAWPRoot() + Path.DirectorySeparatorChar + ".." + Path.DirectorySeparatorChar + "CADConfigurationMgr_old.log";
                     }
@@ -804,8 +804,8 @@ namespace CADConfigurationUtility
         }
 
         /// <summary>
-        /// On Windows no file is written; success only means the folder's access-control list could
-        /// be read. On UNIX a real write test is made.
+        /// A real write test is made. On Windows the folder's access-control list must also be
+        /// readable.
         /// </summary>
         private bool hasWriteAccessToFolder(string folderPath)
         {
@@ -820,7 +820,7 @@ namespace CADConfigurationUtility
                     // Attempt to get a list of security permissions from the folder. 
                     // This will raise an exception if the path is read only or do not have access to view the permissions. 
                     Directory.GetAccessControl(folderPath);
-                    return true;
+                    return haveWriteAccessToLinuxDirectory(folderPath);
                 }
                 catch
                 {

@@ -41,7 +41,7 @@ namespace CADConfigurationUtility
         /// <summary>
         /// Reads the current AutoCAD release from CurVer under the current user's AutoCAD key and
         /// turns it into a number. For example "R22.0" becomes 22.0 and "R21.0" becomes 21.0.
-        /// Returns 0 when the key is absent, and callers treat 0 as "no AutoCAD".
+        /// Returns 0 when the key or its CurVer value is absent, and callers treat 0 as "no AutoCAD".
         /// </summary>
         public double getAutoCADVersion()
         {
@@ -53,6 +53,11 @@ namespace CADConfigurationUtility
                 return 0;
             }
             string acadRelease = (string)objectKey.GetValue("CurVer");
+            objectKey.Close();
+            if(string.IsNullOrEmpty(acadRelease))
+            {
+                return 0;
+            }
             if(acadRelease[0] == 'R')
             {
                 acadRelease = acadRelease.Substring(1);
@@ -67,11 +72,13 @@ namespace CADConfigurationUtility
         /// <summary>
         /// Picks the ARX build by release number. 22 and up gives the 2018 module, 21 up to 22
         /// gives the 2017 module, and anything lower, including versions below 20, gives the 2015
-        /// module. Returns null when no AutoCAD version is found.
+        /// module. Without a release number the current user's CurVer is used. Returns null when no
+        /// AutoCAD version is found.
         /// </summary>
-        public String getDllPath()
+        public String getDllPath(double acadVersion = 0)
         {
-            double acadVersion = getAutoCADVersion();
+            if(acadVersion == 0)
+                acadVersion = getAutoCADVersion();
             if(acadVersion == 0)
                 return null;
             // The thresholds here must match getDllName, the RuntimeRequirements in
@@ -175,6 +182,7 @@ namespace CADConfigurationUtility
                                         RegistryKey tmpKey = Registry.LocalMachine.OpenSubKey(appKey);
                                         if (tmpKey == null)
                                             continue;
+                                        tmpKey.Close();
 
                                     }
                                     catch
@@ -199,10 +207,9 @@ namespace CADConfigurationUtility
                                         // "...\R21.0" gives "21.0".
                                         String acadRelease = acadKeys[i].Substring(acadKeys[i].LastIndexOf('\\') + 2);
                                         Double acadVersion = System.Convert.ToDouble(acadRelease, CultureInfo.InvariantCulture);
-                                        // The LOADER path comes from the current user's CurVer,
-                                        // not from the release key being written. Every release
-                                        // therefore gets the same module path.
-                                        registryEntryToCreate.SetValue("LOADER", getDllPath());
+                                        // The LOADER path comes from the release key being
+                                        // written, so each release gets its own module.
+                                        registryEntryToCreate.SetValue("LOADER", getDllPath(acadVersion));
                                         registryEntryToCreate.Close();
                                         // acadKey is closed inside the profile loop.
                                         acadKey.Close();
@@ -269,6 +276,7 @@ namespace CADConfigurationUtility
                                         RegistryKey tmpKey = Registry.LocalMachine.OpenSubKey(appKey);
                                         if (tmpKey == null)
                                             continue;
+                                        tmpKey.Close();
 
                                     }
                                     catch
@@ -436,22 +444,17 @@ namespace CADConfigurationUtility
                     }
 
                 }
-
-                else
+            }
+            else
+            {
+                // The existing CLSID key is looked up, and the whole class key is removed from
+                // HKCR by its full clsidString path.
+                RegistryKey existingClsidKey = Registry.ClassesRoot.OpenSubKey(clsidString);
+                if (existingClsidKey != null)
                 {
-                    // The existing CLSID key is opened and DeleteSubKeyTree is called on it with
-                    // the full clsidString path as the name.
-                    RegistryKey existingClsidKey = Registry.ClassesRoot.OpenSubKey(clsidString);
-                    if (existingClsidKey != null)
-                    {
-                        existingClsidKey.DeleteSubKeyTree(clsidString);
-                        existingClsidKey.Close();
-                    } // Else, the key didn't exist and we didn't care-->It's now not there, what we wanted.
-                }
-
-
-
-
+                    existingClsidKey.Close();
+                    Registry.ClassesRoot.DeleteSubKeyTree(clsidString);
+                } // Else, the key didn't exist and we didn't care-->It's now not there, what we wanted.
             }
 
             return bResult;

@@ -563,8 +563,8 @@ namespace CADConfigurationUtility
 
         /// <summary>
         /// The product names here are the same strings used in the three lists and as element names
-        /// in the status file. Renaming one side without the other silently drops that product's
-        /// state.
+        /// in the status file. Renaming one side without the other drops that product's state, and
+        /// the unknown name gives false.
         /// </summary>
         private bool UpdateProductState(string Product, bool bInstalled,bool bConfigured, bool bReader)
         {
@@ -670,9 +670,9 @@ namespace CADConfigurationUtility
                     _bSpaceClaimConfigured = bConfigured;
                     break;
                 default:
-                    break;
+                    return false;
             }
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -784,12 +784,23 @@ namespace CADConfigurationUtility
 
                 bool isLocal = false;
                 // The shared file under the install root takes precedence. The temp-folder copy is
-                // read only when the shared one does not exist.
-                if (!File.Exists(sInfoFile))
+                // read when the shared one does not exist, or, as WriteUpdateConfigurationStatusFile
+                // saves there, on a network install or when the shared file cannot be written.
+                bool bSharedWriteable = !_bIsNetowrkInstall;
+                try
+                {
+                    if (bSharedWriteable && File.Exists(sInfoFile))
+                        new FileInfo(sInfoFile).OpenWrite().Close();
+                }
+                catch
+                {
+                    bSharedWriteable = false;
+                }
+                if (!File.Exists(sInfoFile) || !bSharedWriteable)
                 {
                     if(File.Exists(localInfoFile))
                         isLocal = true;
-                    else    
+                    else if (!File.Exists(sInfoFile))
                         return false;
                 }
 

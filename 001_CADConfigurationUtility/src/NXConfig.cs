@@ -3,6 +3,7 @@ using System.IO;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Registry;
 using System.Diagnostics;
+using System.Threading.Tasks;
 
     namespace CADConfigurationUtility {
     internal class NXConfig : CADConfig
@@ -128,9 +129,9 @@ using System.Diagnostics;
 
         // create the directory specified if it does not exist....
         string ugiiCustomDirTrimmed = _ugiiCustomDirectoryFile;  // copy
-        // The directory is found by splitting at the last backslash. The path must contain one, or
-        // Substring receives -1 and throws.
-        int lastDirIndex = ugiiCustomDirTrimmed.LastIndexOf('\\');
+        // The directory is found by splitting at the last backslash or slash. The path must
+        // contain one, or Substring receives -1 and throws.
+        int lastDirIndex = ugiiCustomDirTrimmed.LastIndexOfAny(new char[] { '\\', '/' });
         string ugiiPath_Only = ugiiCustomDirTrimmed.Substring(0,lastDirIndex);
 
         // CreateDirectory also creates any missing parent folders.
@@ -211,7 +212,10 @@ using System.Diagnostics;
           }
           else
           {
-            searchString = prefixPath + "/aisol/CADIntegration/UnigraphicsNX/" + ReleaseValues.GetSystemDir();          
+            if (this._nxVersion >= 11.0)
+              searchString = prefixPath + "/aisol/CADIntegration/UnigraphicsNX11/" + ReleaseValues.GetSystemDir();
+            else
+              searchString = prefixPath + "/aisol/CADIntegration/UnigraphicsNX/" + ReleaseValues.GetSystemDir();          
           }
 
           // This check keeps the file from getting duplicate entries when configure runs more than
@@ -313,16 +317,18 @@ using System.Diagnostics;
         cmd.StartInfo.RedirectStandardOutput = true;
         cmd.StartInfo.CreateNoWindow = true;
         cmd.StartInfo.UseShellExecute = false;
+        Task<string> output;
         try
         {
             cmd.Start();
+            // Standard output is read while the process runs, so a full pipe cannot stall it.
+            output = cmd.StandardOutput.ReadToEndAsync();
             // The timeout is in milliseconds for WaitForExit.
             int maxWaitTime = 30000; // 30 seconds
             // if NetworkInstall: 30 * 10 30 = 300 seconds ~ 5 minutes (on windows)
             if (_bIsNetworkInstall)
                 maxWaitTime *= 10;
-            // Standard output is read only after the process exits or the timeout elapses. The
-            // wait is 30 s, or 300 s for network installs.
+            // The wait is 30 s, or 300 s for network installs.
             if (!cmd.WaitForExit(maxWaitTime))
             {
                 // On timeout the method gives up and reports no output. Version detection then
@@ -344,7 +350,7 @@ using System.Diagnostics;
         cmd.StandardInput.Close();
         if (cmd.ExitCode != 0)
           MessageLogger.WriteMessageLineToLog("UG Inspect ExitCode code " + cmd.ExitCode);
-        string line=cmd.StandardOutput.ReadToEnd();
+        string line=output.Result;
         return line;
     }
 
@@ -393,6 +399,8 @@ using System.Diagnostics;
       // Unlike the Windows path, Start is not wrapped in a try, so a launch failure propagates to
       // the caller.
       cmd.Start();
+      // Standard output is read while ug_inspect runs, so a full pipe cannot stall it.
+      Task<string> output = cmd.StandardOutput.ReadToEndAsync();
       int maxWaitTime=30000; // 30 seconds
 
       // note ugii process should still be running..
@@ -403,6 +411,8 @@ using System.Diagnostics;
       {
         // this could be an error of some sort, maybe the loader we are testing for is not appropriate....
         MessageLogger.WriteMessageLineToLog("ug_inspect timeout -- exceeded 30 second limit");
+        cmd.Kill();
+        cmd.Close();
         return null;
       }
 
@@ -411,7 +421,8 @@ using System.Diagnostics;
       if (cmd.ExitCode != 0)
                 MessageLogger.WriteMessageLineToLog("ug_inspect exit code " + cmd.ExitCode);
 
-      string line=cmd.StandardOutput.ReadToEnd();
+      string line=output.Result;
+      cmd.Close();
 
       return line;      
     }
@@ -433,7 +444,7 @@ using System.Diagnostics;
             versionEndIndex += 1; // the character you want to include in the string....
             string updatedVersion = ugInfoStr.Substring(versionStringIndex, versionEndIndex - versionStringIndex);
 
-            _nxVersion = Convert.ToDouble(updatedVersion);
+            _nxVersion = Convert.ToDouble(updatedVersion, System.Globalization.CultureInfo.InvariantCulture);
             
             MessageLogger.WriteMessageLineToLog("NX Version: " + this._nxVersion);
 
@@ -626,8 +637,10 @@ using System.Diagnostics;
               else                
                 searchString = prefixPath + "\\aisol\\CADIntegration\\UnigraphicsNX11\\" + ReleaseValues.GetSystemDir();
             }
-            else
+            else if ((this._nxVersion >= 9.0) && (this._nxVersion < 11.0))
                             searchString = prefixPath + "/aisol/CADIntegration/UnigraphicsNX/" + ReleaseValues.GetSystemDir();
+            else
+                            searchString = prefixPath + "/aisol/CADIntegration/UnigraphicsNX11/" + ReleaseValues.GetSystemDir();
 
                         MessageLogger.WriteMessageLineToLog("checking for contents " + searchString);
             
@@ -645,7 +658,7 @@ using System.Diagnostics;
               // The file is rewritten in full, not appended to.
               using (System.IO.StreamWriter sw = new System.IO.StreamWriter(ugiiCustomDirTemp))
               {
-                sw.WriteLine(configFileContents, true);                
+                sw.WriteLine(configFileContents);                
                 sw.Flush();
                 sw.Close();
               }

@@ -65,7 +65,7 @@ namespace CADConfigurationUtility
                 // the stored install path already ends with a backslash. The add-in folder name
                 // carries the release number, so each release gets its own folder.
                 cfgFilePath = (string)k.GetValue("PathName") + @"personality\sd_customize\Addins\MELMEDEX" + ReleaseValues.GetReleaseNumberV();
-                if (!Directory.Exists(cfgFilePath))
+                if (!_bUnconfigure && !Directory.Exists(cfgFilePath))
                 {
                     Directory.CreateDirectory(cfgFilePath);
                 }
@@ -82,8 +82,9 @@ namespace CADConfigurationUtility
             try
             {
                 // When configuring, an existing file is left as it is, so changes to the text
-                // below reach only machines where the file does not yet exist.
-                if (!File.Exists(cfgFilePath))
+                // below reach only machines where the file does not yet exist. Unconfiguring
+                // never creates it.
+                if (!File.Exists(cfgFilePath) && !_bUnconfigure)
                 {
                     //If not exist, create it
                     using (StreamWriter sw = new StreamWriter(cfgFilePath))

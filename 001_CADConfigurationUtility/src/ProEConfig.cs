@@ -807,13 +807,12 @@ namespace CADConfigurationUtility
                         }
 
                         String keyStartFileName = "WBPlugInPE" + ReleaseValues.GetReleaseNumber() + ".dat";
-                        // The keyStartFileName check is used only for network installs.
                         bool outKeyStartFileNameFound = str.Contains(keyStartFileName);
-                        // For a local install, any existing line with the CADIntegration path
-                        // counts as an existing entry. For a network install, only the
-                        // release-specific .dat file name counts. This keeps a second configure
-                        // from adding a duplicate entry.
-                        if ((!str.Contains(awpRoot + "\\aisol\\CADIntegration") && !_bIsNetworkInstall)
+                        // For a local install, any existing line with the CADIntegration path or
+                        // the release-specific .dat file name in HOME counts as an existing entry.
+                        // For a network install, only the release-specific .dat file name counts.
+                        // This keeps a second configure from adding a duplicate entry.
+                        if ((!str.Contains(awpRoot + "\\aisol\\CADIntegration") && !outKeyStartFileNameFound && !_bIsNetworkInstall)
                             || (_bIsNetworkInstall && !outKeyStartFileNameFound))
                         {
                             MessageLogger.WriteMessageLineToLog("configFilePath does not contain previous entry, adding WB entry");
@@ -882,7 +881,7 @@ namespace CADConfigurationUtility
                                     // PROTKDAT entry starts on its own line. Appending comes from
                                     // the StreamWriter opened with true.
                                     outputFile.WriteLine("", true);
-                                    outputFile.WriteLine(protkDatCmd, true);
+                                    outputFile.WriteLine(protkDatCmd);
                                     outputFile.Flush();
                                     outputFile.Close();
                                 }
@@ -1316,10 +1315,10 @@ namespace CADConfigurationUtility
                     try
                     {
                         Decimal versionPEDecimal;
-                        // Unlike the other three branches, this TryParse uses the current culture.
-                        // Whether a dotted version such as "3.0" parses depends on the machine's
-                        // regional separators. On failure _versionPE keeps its previous value.
-                        if (Decimal.TryParse(version, out versionPEDecimal))
+                        // As in the other three branches, the invariant culture reads a dotted
+                        // version such as "3.0" whatever the machine's regional separators. On
+                        // failure _versionPE keeps its previous value.
+                        if (Decimal.TryParse(version, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out versionPEDecimal))
                         {
                             _versionPE = Decimal.ToDouble(versionPEDecimal);
                         }
@@ -1653,10 +1652,7 @@ namespace CADConfigurationUtility
                             configReadStr = configReadStr.Remove(startRemoveIndex, endRemoveIndex - startRemoveIndex);
                             using (StreamWriter outputFile = new StreamWriter(configFileLocationStr))
                             {
-                                // The true here is also a format argument. The whole edited config
-                                // text is passed as the format string of WriteLine(string,
-                                // object).
-                                outputFile.WriteLine(configReadStr,true);
+                                outputFile.WriteLine(configReadStr);
                                 outputFile.Flush();
                                 outputFile.Close();
                             }
@@ -1678,7 +1674,7 @@ namespace CADConfigurationUtility
         }
 
         /// <summary>
-        /// Backs up the Pro/E start (.psf) file and reads it to lower its NMSD_TIMEOUT value from 300 to 15 seconds.
+        /// Backs up the Pro/E start (.psf) file and rewrites it to lower its NMSD_TIMEOUT value from 300 to 15 seconds.
         /// </summary>
         public void updatePSFFile()
         {
@@ -1706,8 +1702,8 @@ namespace CADConfigurationUtility
             string buffer = psfReader.ReadToEnd();
 
             psfReader.Close();
-            // The replacement is made only in the local buffer.
             buffer = buffer.Replace("ENV=NMSD_TIMEOUT=300", "ENV=NMSD_TIMEOUT=15");
+            File.WriteAllText(psfPath, buffer);
         }
 
         /// <summary>

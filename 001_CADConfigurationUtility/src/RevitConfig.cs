@@ -187,7 +187,7 @@ namespace CADConfigurationUtility
 
         /// <summary>
         /// Builds the manifest that Revit reads at startup: one Application add-in that points at
-        /// the plug-in DLL and class. Returns true even when building or saving throws.
+        /// the plug-in DLL and class. Returns false when building or saving throws.
         /// </summary>
         public bool createAddinFile()
         {
@@ -237,6 +237,7 @@ namespace CADConfigurationUtility
             catch (Exception e)
             {
                 e.ToString();
+                return false;
             }
             return true;
         }

@@ -148,6 +148,7 @@ namespace CADConfigurationUtility
                             RegistryKey regKeyTemp = categoryRegKey.CreateSubKey(strCategory);
                             regKeyTemp.Close();
                         }
+                        categoryRegKey.Close();
                     }
                     else
                     {
@@ -165,6 +166,7 @@ namespace CADConfigurationUtility
                         {
                             bWriteKeySuccess = false;
                         }
+                        implementedCategoriesRegKey.Close();
                     }
                     else
                     {
@@ -232,15 +234,15 @@ namespace CADConfigurationUtility
 
                     seRegKey.Close();
                 }
-                else
+            }
+            else
+            {
+                RegistryKey existingRegKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(strSolidEdgePlugInKeyPath);
+                // make a sanity check not to delete a non-existing key
+                if (existingRegKey != null)
                 {
-                    RegistryKey existingRegKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(strSolidEdgePlugInKeyPath);
-                    // make a sanity check not to delete a non-existing key
-                    if (existingRegKey != null)
-                    {
-                        existingRegKey.DeleteSubKeyTree(strSolidEdgePlugInKeyPath);
-                        existingRegKey.Close(); 
-                    }
+                    existingRegKey.Close(); 
+                    Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(strSolidEdgePlugInKeyPath);
                 }
             }
 

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using Xunit;
@@ -49,6 +50,42 @@ namespace CADConfigurationUtility.Tests
                 Assert.False(File.Exists(SharedAppend(tree, "NX.Software.XML")));
                 Assert.Contains("Current User:           nobody", File.ReadAllText(Path.Combine(tree.Top, "CADConfigurationMgr.log")));
                 Assert.Equal("True", NxConfiguredInStatusFile(tree));
+                // The argument file is written only when MELVIREN_GENERATE_CCM_ARGSFILE asks for it.
+                Assert.False(File.Exists(Path.Combine(tree.Top, "CADConfigurationMgr_InputArguments.log")));
+            }
+        }
+
+        [Fact]
+        public void NxIsFoundFromTheWorkbenchScriptsAssignmentNotFromAComment()
+        {
+            using (InstallTree tree = NormalUserTree())
+            {
+                tree.Variables.Remove("UGII_BASE_DIR");
+                File.WriteAllText(Path.Combine(tree.Root, "aisol", ".workbench"),
+                    "# NX 8 was at UGII_BASE_DIR=/opt/nx8\nUGII_BASE_DIR=" + tree.Nx + "\nexport UGII_BASE_DIR\n");
+                string output;
+                Assert.Equal(0, tree.Run(out output, "-UG_CONFIG_WB"));
+                Assert.Contains("NX  Workbench PlugIn configured successfully", output);
+                Assert.True(File.Exists(UserAppend(tree, "NX.Software.XML")));
+            }
+        }
+
+        [Fact]
+        public void NxVersionIsReadFromAVerboseUgInspectAndUnderACommaDecimalLocale()
+        {
+            using (InstallTree tree = NormalUserTree())
+            {
+                // More output than a pipe holds before the version line.
+                File.WriteAllText(Path.Combine(tree.Nx, "ugii", "ug_inspect"),
+                    "#!/bin/sh\nyes \"NX library path listing\" 2>/dev/null | head -c 100000\necho \"NX 10.0 version\"\n");
+                string output;
+                Assert.Equal(0, tree.Run(out output, "-UG_CONFIG_WB", "-UGII_BASE_DIR", tree.Nx));
+                Assert.Contains("NX  Workbench PlugIn configured successfully", output);
+
+                tree.Variables["LANG"] = "de_DE.UTF-8";
+                Assert.Equal(0, tree.Run(out output, "-UG_CONFIG_WB", "-UGII_BASE_DIR", tree.Nx));
+                Assert.Contains("NX  Workbench PlugIn configured successfully", output);
+                Assert.Contains("/aisol/dll/linx64/libdsug100readercom.so", File.ReadAllText(UserAppend(tree, "NX.Component.XML")));
             }
         }
 
@@ -118,6 +155,32 @@ namespace CADConfigurationUtility.Tests
                 Assert.Contains("NX  Workbench PlugIn unconfigured successfully", output);
                 Assert.False(File.Exists(UserAppend(tree, "NX.Software.XML")));
                 Assert.Equal("False", NxConfiguredInStatusFile(tree));
+            }
+        }
+
+        [Fact]
+        public void UninstallReadsTheStatusFileSavedInTmpWhenTheSharedOneCannotBeWritten()
+        {
+            using (var tree = new InstallTree())
+            {
+                string output, shared = Path.Combine(tree.Root, "commonfiles", "CAD", "CADConfigurationInfo.XML");
+                tree.Run(out output, "-STL_CONFIG");
+                tree.RunAsNormalUser();
+                using (Process chmod = Process.Start("chmod", "644 \"" + shared + "\""))
+                    chmod.WaitForExit();
+                File.Delete("/tmp/CADConfigurationInfo.XML");
+                try
+                {
+                    tree.Run(out output, "-UG_CONFIG_WB");
+                    Assert.Equal("False", NxConfiguredInStatusFile(tree));
+                    Assert.Equal(0, tree.Run(out output, "-UNCONFIGURE"));
+                    Assert.Contains("NX  Workbench PlugIn unconfigured successfully", output);
+                    Assert.False(File.Exists(UserAppend(tree, "NX.Software.XML")));
+                }
+                finally
+                {
+                    File.Delete("/tmp/CADConfigurationInfo.XML");
+                }
             }
         }
 

@@ -486,13 +486,20 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                 }
                 catch
                 {
-                    // Same mailcap scan as above. It runs when the BROWSER lookup throws, and an
-                    // exception here is not caught inside this method.
+                    // Same mailcap scan as above. It runs when the BROWSER lookup throws. A mailcap
+                    // file that cannot be read leaves no browser, so nothing opens below.
                     StreamReader reader;
-
-                    reader = new System.IO.StreamReader("/etc/mailcap");
-                    string mailcapBuffer = reader.ReadToEnd();
-                    reader.Close();
+                    string mailcapBuffer = "";
+                    try
+                    {
+                        reader = new System.IO.StreamReader("/etc/mailcap");
+                        mailcapBuffer = reader.ReadToEnd();
+                        reader.Close();
+                    }
+                    catch (Exception exE)
+                    {
+                        Console.WriteLine("Exception e: {0}", exE.ToString());
+                    }
 
                     bool nextStringIsBrowser = false;
                     char[] delims = { '\r', '\n', ' ' };
@@ -548,7 +555,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                 Process p1 = new Process();
 
                 p1.StartInfo.FileName = browserStr;
-                p1.StartInfo.Arguments = cadMgmtHelpStr;
+                p1.StartInfo.Arguments = "\"" + cadMgmtHelpStr + "\"";
                 p1.Start();
             }
             catch (Exception exE)
@@ -2783,11 +2790,11 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             {
                 this._cadTabControl.Name = "Configure Creo Parametric Products";
             }
-            else if (this._cadTabControl.SelectedTab.ToString() == "NX")
+            else if (this._cadTabControl.SelectedTab.ToString() == "       NX       ")
             {
                 this._cadTabControl.Name = "Configure NX Products";
             }
-            else if (this._cadTabControl.SelectedTab.ToString() == "Teamcenter")
+            else if (this._cadTabControl.SelectedTab.ToString() == "   Teamcenter   ")
             {
                 this._cadTabControl.Name = "Configure Teamcenter Products";
             }
@@ -3255,6 +3262,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                 _CadEnvironment.ParasolidProducts = _parasolidCheckBox.IsChecked;
                 _CadEnvironment.JTOpenProducts = _jtOpenCheckBox.IsChecked;
                 _CadEnvironment.Catia6Products = _catia6CheckBox.IsChecked;
+                _CadEnvironment.RevitProducts = _revitCheckBox.IsChecked;
 
                 _CadEnvironment.Unconfigure = true;
                 _CadEnvironment.Uninstall = false;
@@ -3427,11 +3435,20 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             }
 
 
-            // Reads the entire file and save to a string
+            // Reads the entire file and save to a string; a file that cannot be read shows why
 
-            StreamReader reader = new System.IO.StreamReader(configFilePath);
-            string inBuff = reader.ReadToEnd();
-            reader.Close();
+            string inBuff;
+            try
+            {
+                using (StreamReader reader = new System.IO.StreamReader(configFilePath))
+                {
+                    inBuff = reader.ReadToEnd();
+                }
+            }
+            catch (Exception ex)
+            {
+                inBuff = ex.Message;
+            }
 
             _textArea.Text = "";
             _textArea.Refresh();
