@@ -276,9 +276,13 @@ namespace CADConfigurationUtility
                 using (StreamReader sr = new StreamReader(pathToStringtable))
                 {
                     String content = sr.ReadToEnd();
-                    // Unlike the other overload, a missing tag is not checked here. IndexOf's -1
-                    // plus 2 makes the scan start at index 1 of the file.
-                    int start = content.IndexOf(generic) + 2;
+                    // As in the other overload, a missing tag gives the tag in brackets.
+                    int tag = content.IndexOf(generic);
+                    if (tag == -1)
+                    {
+                        return "[" + generic + "]";
+                    }
+                    int start = tag + 2;
                     int end = start;
 
                     while (content[end++] != '>')
@@ -1465,12 +1469,13 @@ namespace CADConfigurationUtility
                     IntPtr ptrLibAttr;
                     pTypeLib.GetLibAttr(out ptrLibAttr);
                     TLIBATTR libAttr = (TLIBATTR)Marshal.PtrToStructure(ptrLibAttr, typeof(TLIBATTR));
-                    // The HRESULT returned here is not checked, so this path reports success
-                    // whenever no exception is thrown.
-                    UnRegisterTypeLib(libAttr.guid, libAttr.wMajorVerNum, libAttr.wMinorVerNum, libAttr.lcid, libAttr.syskind);
+                    // A failure HRESULT is thrown, once the attributes are handed back, and so
+                    // reported as a failure below.
+                    int hResult = UnRegisterTypeLib(libAttr.guid, libAttr.wMajorVerNum, libAttr.wMinorVerNum, libAttr.lcid, libAttr.syskind);
                     // The attribute block belongs to the type library and is handed back once its
                     // values have been copied into libAttr.
                     pTypeLib.ReleaseTLibAttr(ptrLibAttr);
+                    Marshal.ThrowExceptionForHR(hResult);
                 }
             }
             catch (Exception exception)
@@ -1819,16 +1824,16 @@ namespace CADConfigurationUtility
                 if (bUnconfigure == true)
                 {
                     if (!bIsAdmin)
-                        ap.StartInfo.Arguments = " -cmd " + _MelvirenRegSvr32path + " -s -u " + _NXPlugInDllFilePath;
+                        ap.StartInfo.Arguments = " -cmd \"" + _MelvirenRegSvr32path + "\" -s -u \"" + _NXPlugInDllFilePath + "\"";
                     else
-                        ap.StartInfo.Arguments = " -cmd " + _MelvirenRegSvr32path + " -s -u -admin " + _NXPlugInDllFilePath;
+                        ap.StartInfo.Arguments = " -cmd \"" + _MelvirenRegSvr32path + "\" -s -u -admin \"" + _NXPlugInDllFilePath + "\"";
                 }
                 else
                 {
                     if (!bIsAdmin)
-                        ap.StartInfo.Arguments = " -cmd " + _MelvirenRegSvr32path + " -s " + _NXPlugInDllFilePath;
+                        ap.StartInfo.Arguments = " -cmd \"" + _MelvirenRegSvr32path + "\" -s \"" + _NXPlugInDllFilePath + "\"";
                     else
-                        ap.StartInfo.Arguments = " -cmd " + _MelvirenRegSvr32path + " -s -admin " + _NXPlugInDllFilePath;
+                        ap.StartInfo.Arguments = " -cmd \"" + _MelvirenRegSvr32path + "\" -s -admin \"" + _NXPlugInDllFilePath + "\"";
                 }
                 error_logWriterTemp.WriteLine("Arguments: {0}", ap.StartInfo.Arguments);
 

@@ -446,8 +446,9 @@ namespace CADConfigurationUtility
                     Console.WriteLine(rStringOut);
                 }
             }
-            catch
+            catch (Exception e)
             {
+                reportConfigurationException("SE  Workbench PlugIn", e);
             }
         }
 

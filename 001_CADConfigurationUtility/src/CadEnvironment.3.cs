@@ -393,7 +393,7 @@ namespace CADConfigurationUtility
                 // already unregistered.
                 if (File.Exists(cadIntegrationDLL[i]))
                 {
-                    if (!(cadConfig.winRegister(cadIntegrationDLL[i], bUnconfigure, _bIsNetworkInstall)))
+                    if (!(cadConfig.winRegister(cadIntegrationDLL[i], bUnconfigure, bNetworkInstall)))
                     {
                         // i>0        ==> Internal/.NET, functionally not required unless running from CAD; warn user
                         // i==0       ==> ReaderHost, absolutely required
@@ -410,7 +410,7 @@ namespace CADConfigurationUtility
                                 // ex. a successful install user config install for all users, then X... 
                                 // Based on configuration Status, can be reconfigured just ignore
                                 bSuccess = false;
-                                MessageLogger.WriteMessageLineToLog("Warning:  {0} failed windows registration " + cadIntegrationDLL[i]);
+                                MessageLogger.WriteMessageLineToLog("Warning:  " + cadIntegrationDLL[i] + " failed windows registration");
                             }
                             catch
                             {
@@ -1150,8 +1150,9 @@ namespace CADConfigurationUtility
                     configureWBUnigraphicsProducts(_bIsAdminInstall, _bIsNetworkInstall, ref packageConfigState);
                 }
             }
-            catch
+            catch (Exception e)
             {
+                reportConfigurationException(_bConfigureUGSpatial ? "NX  Workbench Reader" : "NX  Workbench PlugIn", e);
             }
         }
 
@@ -1185,8 +1186,9 @@ namespace CADConfigurationUtility
 
                 }
             }
-            catch
+            catch (Exception e)
             {
+                reportConfigurationException(_bConfigureProeSpatial ? "CP  Workbench Reader" : "CP  Workbench PlugIn", e);
             }
         }
        

@@ -8,6 +8,19 @@ namespace CADConfigurationUtility
     {
         // New Configure Product Methods
 
+        /// <summary>
+        /// Reports a product whose configuration threw: a failure line in the results and the
+        /// errors, and the exception in the log.
+        /// </summary>
+        private void reportConfigurationException(string product, Exception e)
+        {
+            string failure = product + new CADConfig().getLocalizedString(_bUnconfigure ? "UNCONFIG_FAIL" : "CONFIG_FAIL");
+            Console.WriteLine("{0}", failure);
+            _configurationResultsStr += failure + Environment.NewLine;
+            _errorsString += failure + Environment.NewLine;
+            MessageLogger.WriteMessageLineToLog(failure + " -- " + e.ToString());
+        }
+
         private void configureJTOpen(Readers readers, ref InstalledConfiguredPackages packageConfigState)
         {
             bool bIsSpatialInstalled = packageConfigState.JTOpenInstalled;
@@ -29,7 +42,7 @@ namespace CADConfigurationUtility
                         packageConfigState.JTOpenConfigured = true;
                 }
             }
-            catch { };
+            catch (Exception e) { reportConfigurationException("JT  Workbench Reader", e); }
         }
 
         private void configureCatiaV6(Readers readers, ref InstalledConfiguredPackages packageConfigState)
@@ -51,7 +64,7 @@ namespace CADConfigurationUtility
                         packageConfigState.Catia6Configured = true;
                 }
             }
-            catch { };
+            catch (Exception e) { reportConfigurationException("CatiaV6 Workbench Reader", e); }
         }
 
         private void configureCatiaV4(Readers readers, ref InstalledConfiguredPackages packageConfigState)
@@ -75,7 +88,7 @@ namespace CADConfigurationUtility
             }
             catch (Exception e)
             {
-                e.ToString();
+                reportConfigurationException("CatiaV4 Workbench Reader", e);
             }
         }
 
@@ -449,8 +462,9 @@ namespace CADConfigurationUtility
                     Console.WriteLine(outputMsg);
                 }
             }
-            catch
+            catch (Exception e)
             {
+                reportConfigurationException(_bConfigureAISpatial ? "AI  Workbench Reader" : "AI  Workbench PlugIn", e);
             }
         }
 
@@ -808,8 +822,9 @@ namespace CADConfigurationUtility
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
+                reportConfigurationException("Revit Workbench PlugIn", e);
             }
         }
 
@@ -883,8 +898,9 @@ namespace CADConfigurationUtility
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
+                reportConfigurationException("CED Workbench PlugIn", e);
             }
         }
     }

@@ -298,8 +298,9 @@ namespace CADConfigurationUtility
 
                                 }
                             }
-                            catch
+                            catch(Exception e)
                             {
+                                MessageLogger.WriteMessageLineToLog(e.ToString());
                             }
 
                             // If either value is missing, the plug-in is reported as not
@@ -623,7 +624,11 @@ namespace CADConfigurationUtility
                             // makes it miss, which is one reason the caller strips the trailing
                             // backslash first.
                             if (save_location != this._PEInstallLocation)
+                            {
+                                regWFCurr.Close();
+                                regDateCode.Close();
                                 continue;
+                            }
                             else
                             {
                                 foundMatch = true;

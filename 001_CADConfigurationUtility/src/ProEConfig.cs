@@ -126,14 +126,14 @@ namespace CADConfigurationUtility
             String registerReturnMessage = "";
             String peDllPathStr;
 
-            // The spatial reader DLL must already exist. If it does not, the NOT_CONFIG text is
-            // returned without writing any registry file.
+            // To configure, the spatial reader DLL must already exist. If it does not, the
+            // NOT_CONFIG text is returned without writing any registry file.
             if (_bUseSpatialReader)
             {
                 // The spatial reader DLL path is fixed and does not depend on GetSystemDir or the
                 // Creo version.
                 peDllPathStr = ReleaseValues.GetAWPRoot() + "\\commonfiles\\CAD\\Spatial\\iop\\NT_VC11_64_DLL\\code\\bin\\DSSpatialImportCOM.dll";
-                if (!System.IO.File.Exists(peDllPathStr))
+                if (!_bUnconfigure && !System.IO.File.Exists(peDllPathStr))
                 {
                     MessageLogger.WriteMessageLineToLog(peDllPathStr + " does not exists.");
                     MessageLogger.WriteMessageLineToLog("CP  Workbench Reader " + getLocalizedString("NOT_CONFIG"));
@@ -227,6 +227,8 @@ namespace CADConfigurationUtility
                             // differs is skipped.
                             if (testDir != this._PEInstallLocation)
                             {
+                                versionSubkey.Close();
+                                shipCodeSubkey.Close();
                                 continue;
                             }
                             // The flag is set to true when a matching install is found. The outer
@@ -1033,6 +1035,8 @@ namespace CADConfigurationUtility
                             // case or trailing backslash makes the ship code be skipped.
                             if (testDir != this._PEInstallLocation)
                             {
+                                versionSubkey.Close();
+                                shipCodeSubkey.Close();
                                 continue;
                             }
                             // Set to true on a match, so that the outer loop stops after this ship
@@ -1075,6 +1079,8 @@ namespace CADConfigurationUtility
                             if (reportDetectionInLog) MessageLogger.WriteMessageLineToLog("Most Recent Datecode: " + mostRecentDatedate);
                             if (reportDetectionInLog) MessageLogger.WriteMessageLineToLog("ShipCode is: " + (String)versionSubkey.GetValue("Shipcode"));
                             versionSubkey.Close();
+                            shipCodeSubkey.Close();
+                            currentUserKey.Close();
 
                             // The first matching ship code ends the search, with the version and
                             // ship code already stored.
@@ -1182,7 +1188,7 @@ namespace CADConfigurationUtility
                         }
                         else
                         {
-                            extendedDataPath = basePath + subDir.ToString() + "bin\\pim\\xml\\creobase.p.xml";
+                            extendedDataPath = basePath + subDir.ToString() + "\\bin\\pim\\xml\\creobase.p.xml";
                         }
 
                         if (File.Exists(extendedDataPath))

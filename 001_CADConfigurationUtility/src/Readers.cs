@@ -676,13 +676,13 @@ namespace CADConfigurationUtility
         }
 
         /// <summary>
-        /// These two formats skip the library check, the log banner and bNotConfig, and always use
-        /// a backslash path.
+        /// These two formats skip the library check, the log banner and bNotConfig, and use the
+        /// platform's separator in the path.
         /// </summary>
         public bool melvirenRegisterIGES(bool bUnconfigure)
         {
             string registryFilePath = getRegistryPath();
-            registryFilePath += @"\append\IGES.Software.XML";
+            registryFilePath += Path.DirectorySeparatorChar + "append" + Path.DirectorySeparatorChar + "IGES.Software.XML";
 
             if (melvirenRegisterReader(registryFilePath, bUnconfigure, "IGES") == false)
                 return false;
@@ -693,7 +693,7 @@ namespace CADConfigurationUtility
         public bool melvirenRegisterSTEP(bool bUnconfigure)
         {
             string registryFilePath = getRegistryPath();
-            registryFilePath += @"\append\STEP.Software.XML";
+            registryFilePath += Path.DirectorySeparatorChar + "append" + Path.DirectorySeparatorChar + "STEP.Software.XML";
 
             if (melvirenRegisterReader(registryFilePath, bUnconfigure, "STEP") == false)
                 return false;
@@ -708,12 +708,12 @@ namespace CADConfigurationUtility
             MessageLogger.WriteMessageLineToLog("______________________________________________________________________");
             MessageLogger.WriteMessageLineToLog("<<Melmedex Register  JT Open>>");
 
-            // If the variable is unset, empty or "0", the Datakit reader is used. Any other number
-            // selects the JTK reader. Text that is not a number makes Convert.ToInt16 throw, and
-            // that exception is not caught here.
+            // If the variable is unset, empty, "0" or not a number, the Datakit reader is used. Any
+            // other number selects the JTK reader.
             string envUseJtkReadeLib = System.Environment.GetEnvironmentVariable("MELVIREN_USE_JTK_READER");
+            short useJtkReader;
 
-            if (string.IsNullOrEmpty(envUseJtkReadeLib) || System.Convert.ToInt16(envUseJtkReadeLib) == 0)
+            if (string.IsNullOrEmpty(envUseJtkReadeLib) || !short.TryParse(envUseJtkReadeLib, out useJtkReader) || useJtkReader == 0)
             {
                 if (testDatakitDllExistance())
                 {
@@ -754,9 +754,9 @@ namespace CADConfigurationUtility
             }
             else if (testJtkReaderDllExistance())
             {
-                // The JTK component is created before the result is known, and its return value is
-                // ignored. It is also created during unconfigure.
-                createJtkComponent();
+                // The JTK component is created before the result is known, and a failure there fails
+                // the registration. It is also created during unconfigure.
+                bool bComponentSuccess = createJtkComponent();
                 bNotConfig = false;
 
                 string registryFilePath = getRegistryPath();
@@ -771,7 +771,7 @@ namespace CADConfigurationUtility
                     bSuccess = createMelvirenRegistryXML2(getJtkReaderDll(), _bConfigForOnlyAdminUser, getJtkProgId(), eSupportedCADTypes.JTOpen, _bIsAdmin, _bIsAdminInstall, _bIsNetworkInstall, "JTOpen", null, _bIsUnix);
                 }
 
-                if (bSuccess == true)
+                if (bSuccess == true && bComponentSuccess == true)
                 {
                     MessageLogger.WriteMessageLineToLog("Result:    Success");
                 }

@@ -45,11 +45,12 @@ namespace CADConfigurationUtility
                 {
                     // With no install location given, the version is read through the
                     // configuration.xml of whichever root was found first. Any exception, such as
-                    // a missing root or file, is swallowed and leaves the root as it was.
+                    // a missing root or file, is swallowed and leaves the root as it was. An unset
+                    // variable also leaves the root that was found.
                     if ( IsTeamcenterUnified( GetVersion() ) )
-                        teamcenterInstallLocation = _TeamcenterRootDirectory = Environment.GetEnvironmentVariable( "TC_ROOT" );
+                        teamcenterInstallLocation = _TeamcenterRootDirectory = Environment.GetEnvironmentVariable( "TC_ROOT" ) ?? _TeamcenterRootDirectory;
                     else
-                        teamcenterInstallLocation = _TeamcenterRootDirectory = Environment.GetEnvironmentVariable( "IMAN_ROOT" );
+                        teamcenterInstallLocation = _TeamcenterRootDirectory = Environment.GetEnvironmentVariable( "IMAN_ROOT" ) ?? _TeamcenterRootDirectory;
                 }
             }
             catch ( Exception err )

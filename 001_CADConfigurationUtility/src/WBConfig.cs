@@ -214,12 +214,12 @@ namespace CADConfigurationUtility
             codebase_fileprefix = codebase_fileprefix.Replace('\\', '/');
             try
             {
-                // Unconfigure removes both the versioned ProgID key and the CLSID tree.
-                // DeleteSubKeyTree throws when a key is absent, which lands in the catch and
-                // returns false.
+                // Unconfigure removes both the versioned ProgID key and the CLSID tree. An absent
+                // ProgID key is passed over; DeleteSubKeyTree throws when the CLSID key is absent,
+                // which lands in the catch and returns false.
                 if (bUnconfigure)
                 {
-                    Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree("SpaceClaim.MelmedexCadController." + RegVersion);
+                    Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree("SpaceClaim.MelmedexCadController." + RegVersion, false);
                     using (Microsoft.Win32.RegistryKey hklm = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Classes\CLSID", true))
                     {
                         if (hklm != null)
@@ -247,6 +247,7 @@ namespace CADConfigurationUtility
                         if (clsiIdReg != null)
                         {
                             clsiIdReg.SetValue("", MelmedexGuid);
+                            clsiIdReg.Close();
                         }
                         hkww.Close();
                     }
@@ -357,6 +358,8 @@ namespace CADConfigurationUtility
                 if (melmedexReg != null)
                 {
                     MessageLogger.WriteMessageLineToLog(melmedexReg.ToString() + " present, abort InitializeSpaceClaimEngineeringConfigurationg");
+                    melmedexReg.Close();
+                    melviren100Reg.Close();
                     return;
                 }
                 String installFolder = melviren100Reg.GetValue("Path") as String;
@@ -423,6 +426,7 @@ namespace CADConfigurationUtility
                 _scdmConfiguration = new SpaceClaimConfig();
                 _scdmConfiguration.ConfigurationSource = eSpaceClaimConfigurationSource.DirectModeler;
                 _scdmConfiguration.Location = installFolder;
+                scReg.Close();
             }
         }
     }
