@@ -14,7 +14,7 @@ namespace CADConfigurationUtility
         /// </summary>
         private void reportConfigurationException(string product, Exception e)
         {
-            string failure = product + new CADConfig().getLocalizedString(_bUnconfigure ? "UNCONFIG_FAIL" : "CONFIG_FAIL");
+            string failure = new CADConfig().createOutputMessage(product, false, _bUnconfigure);
             Console.WriteLine("{0}", failure);
             _configurationResultsStr += failure + Environment.NewLine;
             _errorsString += failure + Environment.NewLine;

@@ -786,21 +786,22 @@ namespace CADConfigurationUtility
                 // The shared file under the install root takes precedence. The temp-folder copy is
                 // read when the shared one does not exist, or, as WriteUpdateConfigurationStatusFile
                 // saves there, on a network install or when the shared file cannot be written.
+                bool bSharedExists = File.Exists(sInfoFile);
                 bool bSharedWriteable = !_bIsNetowrkInstall;
                 try
                 {
-                    if (bSharedWriteable && File.Exists(sInfoFile))
+                    if (bSharedWriteable && bSharedExists)
                         new FileInfo(sInfoFile).OpenWrite().Close();
                 }
                 catch
                 {
                     bSharedWriteable = false;
                 }
-                if (!File.Exists(sInfoFile) || !bSharedWriteable)
+                if (!bSharedExists || !bSharedWriteable)
                 {
                     if(File.Exists(localInfoFile))
                         isLocal = true;
-                    else if (!File.Exists(sInfoFile))
+                    else if (!bSharedExists)
                         return false;
                 }
 
