@@ -143,8 +143,7 @@ namespace CADConfigurationUtility
                 installLocation = Melmedex.Utilities.Registry.Registry.UserFileFolder;
             }
 
-            String ComponentXMLPath = installLocation + "\\append\\RevitCAD.Component.XML";
-            return ComponentXMLPath;
+            return installLocation + "\\append\\RevitCAD.Component.XML";
         }
 
         /// <summary>

@@ -54,9 +54,9 @@ namespace CADConfigurationUtility
         /// <summary>
         /// The flag chooses between the desktop plug-in ProgID and the spatial import ProgID.
         /// </summary>
-        public String getProgId(Boolean bConfigureSWSpatial)
+        public String getProgId(Boolean bConfigureSESpatial)
         {
-            if (!bConfigureSWSpatial)
+            if (!bConfigureSESpatial)
                 return "DSPlugInSE.DSPlugInObject";
             else
                 return "DSSpatialImport.DSPlugInObject";
@@ -69,7 +69,7 @@ namespace CADConfigurationUtility
         /// </summary>
         public Boolean deleteMelvirenRegistryXML(Boolean bConfigForOnlyAdminUser, ref Boolean bSoftwareFileNotPresent)
         {
-            String MelvirenRegFolder = null, AnsregistrySWXML;
+            String MelvirenRegFolder = null, strMelvirenRegFile;
             if (_bIsAdmin && !_bIsAdminInstall && !_bIsNetworkInstall)
             {
                 MelvirenRegFolder = ReleaseValues.GetAWPRoot() + "\\commonfiles\\registry\\" + ReleaseValues.GetSystemDir();
@@ -86,19 +86,19 @@ namespace CADConfigurationUtility
             Boolean bFilesRemoved = true;
 
             // Update the MelvirenRegistry XML files under AWP_ROOT or under $USERPROFILE\Melmedex\
-            AnsregistrySWXML = MelvirenRegFolder + "\\append\\SolidEdge.Software.XML";
+            strMelvirenRegFile = MelvirenRegFolder + "\\append\\SolidEdge.Software.XML";
             try
             {
                 
-                if (File.Exists(AnsregistrySWXML))
+                if (File.Exists(strMelvirenRegFile))
                 {
-                    File.Delete(AnsregistrySWXML);
+                    File.Delete(strMelvirenRegFile);
                 }
                 else
                 {
                     bFilesRemoved = false;
                     bSoftwareFileNotPresent = true;
-                    MessageLogger.WriteMessageLineToLog("Unable to remove Solid Edge Plug-In MELMEDEX Software Key.  File " + AnsregistrySWXML + " does not exist");
+                    MessageLogger.WriteMessageLineToLog("Unable to remove Solid Edge Plug-In MELMEDEX Software Key.  File " + strMelvirenRegFile + " does not exist");
                     MessageLogger.WriteMessageLineToLog("Geometry Interface was not configured for this user.  However, it is possible that an administrative user has already configured the product for all users");
                 }
                 
@@ -111,7 +111,7 @@ namespace CADConfigurationUtility
 
             if (bFilesRemoved)
                 MessageLogger.WriteMessageLineToLog("Successfully Removed: " + Environment.NewLine +
-                                                    "\t" + AnsregistrySWXML);
+                                                    "\t" + strMelvirenRegFile);
 
             return true;
         }

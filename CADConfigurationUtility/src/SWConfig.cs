@@ -27,8 +27,7 @@ namespace CADConfigurationUtility
         }
         public string getDllPath()
         {
-            string dllPath = ReleaseValues.GetAWPRoot() + "\\aisol\\CADIntegration\\SolidWorks\\" + ReleaseValues.GetSystemDir() + "\\WB" + ReleaseValues.GetReleaseNumber() + "PlugInSWCOM.dll";
-            return dllPath;
+            return ReleaseValues.GetAWPRoot() + "\\aisol\\CADIntegration\\SolidWorks\\" + ReleaseValues.GetSystemDir() + "\\WB" + ReleaseValues.GetReleaseNumber() + "PlugInSWCOM.dll";
         }
 
         public string getProgId(bool bConfigureSWSpatial)
@@ -39,9 +38,8 @@ namespace CADConfigurationUtility
                 return "DSSpatialImport.DSPlugInObject";
         }
 
-        public string registerWbDll(bool _bUnconfigure)
+        public string registerWbDll(bool bUnconfigure)
         {
-            string cmdText; 
             string regsvr32Path = Environment.GetEnvironmentVariable("WINDIR") + "\\system32\\regsvr32.exe";
             // The path ends with a closing quote, and the opening quote is added with the
             // arguments below, so the quoted path survives spaces in the install root.
@@ -56,7 +54,7 @@ namespace CADConfigurationUtility
                 proc.StartInfo.UseShellExecute = false;
                 // /s suppresses regsvr32's dialogs, so a failure only shows in the exit code. /u
                 // unregisters instead of registering.
-                if(_bUnconfigure)
+                if(bUnconfigure)
                     proc.StartInfo.Arguments = " /s /u \"" + swPluginPath;
                 else
                     proc.StartInfo.Arguments = " /s \"" + swPluginPath;
@@ -72,7 +70,7 @@ namespace CADConfigurationUtility
                     if (!proc.WaitForExit(timeoutReg))
                     {
                         MessageLogger.WriteMessageLineToLog("SW WorkBench\\t\\t\\Registration of WB" + ReleaseValues.GetReleaseNumber() + "PlugInSWCOM.dll Failed;  Process Failed to exit within timeout\n\n");
-                        if (_bUnconfigure)
+                        if (bUnconfigure)
                         {
                             Console.WriteLine("SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL"));
                             return "SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL") + " -- " + getLocalizedString("REG_ERR");
@@ -89,7 +87,7 @@ namespace CADConfigurationUtility
                 {
                     MessageLogger.WriteMessageLineToLog("exception caught of type " + err.ToString());
                     MessageLogger.WriteMessageLineToLog("SW\t\t\tFailed");
-                    if (_bUnconfigure)
+                    if (bUnconfigure)
                     {
                         Console.WriteLine("SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL"));
                         return "SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL");
@@ -111,7 +109,7 @@ namespace CADConfigurationUtility
                     // package state flags are not touched.
                     if (exitCode != 0)
                     {
-                        if (_bUnconfigure)
+                        if (bUnconfigure)
                         {
                             Console.WriteLine("SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL") + " -- " + getLocalizedString("REG_ERR"));
                             return "SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL") + " -- " + getLocalizedString("REG_ERR");
@@ -126,7 +124,7 @@ namespace CADConfigurationUtility
                 catch
                 {
                     MessageLogger.WriteMessageLineToLog("SW registration timeout waiting for exitCode");
-                    if (_bUnconfigure)
+                    if (bUnconfigure)
                     {
                         Console.WriteLine("SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL") + " -- " + getLocalizedString("REG_ERR"));
                         return "SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL") + " -- " + getLocalizedString("REG_ERR");
@@ -143,7 +141,7 @@ namespace CADConfigurationUtility
             {
                 MessageLogger.WriteMessageLineToLog("exception caught of type " + err.ToString());
                 MessageLogger.WriteMessageLineToLog("SW\t\t\tConfigure Failed");
-                if (_bUnconfigure)
+                if (bUnconfigure)
                 {
                     Console.WriteLine("SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL"));
                     return "SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_FAIL");
@@ -157,7 +155,7 @@ namespace CADConfigurationUtility
 
             // The package state flags are updated only when regsvr32 exited with 0.
             // SolidWorksReader is cleared in both directions.
-            if (_bUnconfigure)
+            if (bUnconfigure)
             {
                 Console.WriteLine("SW  Workbench PlugIn" + getLocalizedString("UNCONFIG_SUCCESS"));
                 _packageConfigState.SolidWorksConfigured = false;

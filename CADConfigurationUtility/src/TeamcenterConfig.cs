@@ -373,8 +373,7 @@ namespace CADConfigurationUtility
             XmlNode node = doc.SelectSingleNode("/root/settings/version");
             // Throws if the version node or its value attribute is missing, or if the text is not
             // a valid version string.
-            Version retVal = new Version(node.Attributes["value"].InnerText);
-            return retVal;
+            return new Version(node.Attributes["value"].InnerText);
         }
     }
 }
