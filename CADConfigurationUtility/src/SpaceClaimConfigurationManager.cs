@@ -48,8 +48,7 @@ namespace CADConfigurationUtility
             {
                 String pattern = @".";
                 String replace = @"";
-                String version = Version;
-                return String.Join(replace, version.Split(pattern.ToCharArray()));
+                return String.Join(replace, Version.Split(pattern.ToCharArray()));
             }
         }
 
@@ -139,17 +138,17 @@ namespace CADConfigurationUtility
             Boolean bFilesRemoved = true;
 
             // Update the MelvirenRegistry XML files under AWP_ROOT or under $USERPROFILE\Melmedex\
-            String AnsregistrySWXML = MelvirenRegFolder + "\\append\\SpaceClaimImport.XML";
+            String strMelvirenRegFile = MelvirenRegFolder + "\\append\\SpaceClaimImport.XML";
             try
             {
-                if (File.Exists(AnsregistrySWXML))
+                if (File.Exists(strMelvirenRegFile))
                 {
-                    File.Delete(AnsregistrySWXML);
+                    File.Delete(strMelvirenRegFile);
                 }
                 else
                 {
                     bFilesRemoved = false;
-                    MessageLogger.WriteMessageLineToLog("deleteMelvirenRegistryXML Inventor failed, file " + AnsregistrySWXML + " does not exist");
+                    MessageLogger.WriteMessageLineToLog("deleteMelvirenRegistryXML Inventor failed, file " + strMelvirenRegFile + " does not exist");
                 }
             }
             catch (Exception exc)
@@ -160,7 +159,7 @@ namespace CADConfigurationUtility
 
             if (bFilesRemoved)
                 MessageLogger.WriteMessageLineToLog("Successfully Removed: " + Environment.NewLine +
-                                                    "\t" + AnsregistrySWXML);
+                                                    "\t" + strMelvirenRegFile);
 
             return true;
         }
@@ -174,8 +173,7 @@ namespace CADConfigurationUtility
         {
             String pattern = @".";
             String replace = @"";
-            String version = Version;
-            String RegVersion = String.Join(replace, version.Split(pattern.ToCharArray()));
+            String RegVersion = String.Join(replace, Version.Split(pattern.ToCharArray()));
 
             String MelmedexGuid = ReleaseValues.GetCADControllerGuid();
             String codebase_fileprefix = "file:///";
@@ -238,22 +236,22 @@ namespace CADConfigurationUtility
 
                 // The ProgID key name carries the dotless version so that each release registers
                 // separately.
-                using (RegistryKey hkww = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("SpaceClaim.MelmedexCadController." + RegVersion))
+                using (RegistryKey progIdReg = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("SpaceClaim.MelmedexCadController." + RegVersion))
                 {
-                    if (hkww != null)
+                    if (progIdReg != null)
                     {
-                        hkww.SetValue("", "MelmedexCadController.PmCADController");
-                        RegistryKey clsiIdReg = hkww.CreateSubKey("CLSID");
+                        progIdReg.SetValue("", "MelmedexCadController.PmCADController");
+                        RegistryKey clsiIdReg = progIdReg.CreateSubKey("CLSID");
                         if (clsiIdReg != null)
                         {
                             clsiIdReg.SetValue("", MelmedexGuid);
                             clsiIdReg.Close();
                         }
-                        hkww.Close();
+                        progIdReg.Close();
                     }
                     else
                     {
-                        MessageLogger.WriteMessageLineToLog(hkww.ToString() + " Doesn't exist");
+                        MessageLogger.WriteMessageLineToLog(progIdReg.ToString() + " Doesn't exist");
                     }
                 }
 
@@ -350,22 +348,22 @@ namespace CADConfigurationUtility
         /// </summary>
         private void InitializeSpaceClaimEngineeringConfiguration()
         {
-            RegistryKey hklmReg = Microsoft.Win32.Registry.ClassesRoot; ;
-            RegistryKey melviren100Reg = hklmReg.OpenSubKey("SpaceClaim.Location");
-            if (melviren100Reg != null)
+            RegistryKey hkcrReg = Microsoft.Win32.Registry.ClassesRoot;
+            RegistryKey scLocationReg = hkcrReg.OpenSubKey("SpaceClaim.Location");
+            if (scLocationReg != null)
             {
-                RegistryKey melmedexReg = hklmReg.OpenSubKey("SpaceClaim.MelmedexSCDM");
+                RegistryKey melmedexReg = hkcrReg.OpenSubKey("SpaceClaim.MelmedexSCDM");
                 if (melmedexReg != null)
                 {
                     MessageLogger.WriteMessageLineToLog(melmedexReg.ToString() + " present, abort InitializeSpaceClaimEngineeringConfigurationg");
                     melmedexReg.Close();
-                    melviren100Reg.Close();
+                    scLocationReg.Close();
                     return;
                 }
-                String installFolder = melviren100Reg.GetValue("Path") as String;
+                String installFolder = scLocationReg.GetValue("Path") as String;
                 if (installFolder == null)
                 {
-                    melviren100Reg.Close();
+                    scLocationReg.Close();
                     return;
                 }
 
@@ -377,38 +375,37 @@ namespace CADConfigurationUtility
                 }
 
                 string MelmedexSCPlugInfolder = installFolder + "\\Addins\\MELMEDEX " + Version + "\\";
-                bool bFlag = false;
+                bool bCalledFromSetupTab = false;
                 // When buildSetupTab2 appears anywhere on the current call stack, the folder and
                 // DLL existence checks below are skipped.
                 StackTrace stackTrace = new StackTrace();
                 foreach (StackFrame frame in stackTrace.GetFrames())
                 {
-                    var methodstr = frame.GetMethod();
-                    string methodname = methodstr.ToString();
+                    string methodname = frame.GetMethod().ToString();
                     if (methodname.Contains("buildSetupTab2"))
                     {
-                        bFlag = true;
+                        bCalledFromSetupTab = true;
                     }
                 }
-                if (!Directory.Exists(MelmedexSCPlugInfolder) && !bFlag)
+                if (!Directory.Exists(MelmedexSCPlugInfolder) && !bCalledFromSetupTab)
                 { // to make sure that the SC solution is intank.
                     MessageLogger.WriteMessageLineToLog(MelmedexSCPlugInfolder + " is not present, abort InitializeSpaceClaimEngineeringConfigurationg");
-                    melviren100Reg.Close();
+                    scLocationReg.Close();
                     return;
                 }
 
                 String MelmedexSCPlugInLocation = MelmedexSCPlugInfolder + "MelmedexSCPlugin." + Version + ".dll";
-                if (!File.Exists(MelmedexSCPlugInLocation) && !bFlag)
+                if (!File.Exists(MelmedexSCPlugInLocation) && !bCalledFromSetupTab)
                 {
                     MessageLogger.WriteMessageLineToLog(MelmedexSCPlugInLocation + " is not present, abort InitializeSpaceClaimEngineeringConfigurationg");
-                    melviren100Reg.Close();
+                    scLocationReg.Close();
                     return;
                 }
 
                 _engineeringConfiguration = new SpaceClaimConfig();
                 _engineeringConfiguration.ConfigurationSource = eSpaceClaimConfigurationSource.Engineering;
                 _engineeringConfiguration.Location = installFolder;
-                melviren100Reg.Close();
+                scLocationReg.Close();
             }
         }
 
@@ -418,8 +415,8 @@ namespace CADConfigurationUtility
         /// </summary>
         private void InitializeSpaceClaimDirectModelerConfiguration()
         {
-            RegistryKey hklmReg = Microsoft.Win32.Registry.ClassesRoot; ;
-            RegistryKey scReg = hklmReg.OpenSubKey("SpaceClaim.MelmedexSCDM." + RegistryVersion);
+            RegistryKey hkcrReg = Microsoft.Win32.Registry.ClassesRoot;
+            RegistryKey scReg = hkcrReg.OpenSubKey("SpaceClaim.MelmedexSCDM." + RegistryVersion);
             if (scReg != null)
             {
                 String installFolder = scReg.GetValue("Path") as String;
