@@ -64,8 +64,7 @@ namespace CADConfigurationUtility
             }
             // The invariant culture keeps '.' as the decimal separator, so "21.0" parses as 21.0
             // even on systems whose locale uses a comma.
-            Double acadVersion = System.Convert.ToDouble(acadRelease, CultureInfo.InvariantCulture);
-            return acadVersion;
+            return System.Convert.ToDouble(acadRelease, CultureInfo.InvariantCulture);
         
         }
 
@@ -398,10 +397,10 @@ namespace CADConfigurationUtility
                         bResult = false;
                     }
 
-                    RegistryKey progAreaRegKey = clsidMLRegKey.CreateSubKey("Programmable");
-                    if (progAreaRegKey != null)
+                    RegistryKey programmableRegKey = clsidMLRegKey.CreateSubKey("Programmable");
+                    if (programmableRegKey != null)
                     {
-                        progAreaRegKey.Close();
+                        programmableRegKey.Close();
                     }
                     else
                     {
@@ -734,16 +733,16 @@ namespace CADConfigurationUtility
             {
 
                 String srcAddInImagesPath = null;
-                string tempImagesFolder = AutodeskAutoloaderPath + "\\Contents\\" + ReleaseValues.GetReleaseNumberV() + @"\Winx64\AutoCAD" + @"\Resources";
+                string destImagesFolder = AutodeskAutoloaderPath + "\\Contents\\" + ReleaseValues.GetReleaseNumberV() + @"\Winx64\AutoCAD" + @"\Resources";
                 srcAddInImagesPath = ReleaseValues.GetAWPRoot() + @"\aisol\CADIntegration\DWG\images";
                 // The copy does not overwrite, so it throws if a target file already exists. That
                 // is why setup removes the old bundle before copying.
-                DirectoryCopy(srcAddInImagesPath, tempImagesFolder, true);
+                DirectoryCopy(srcAddInImagesPath, destImagesFolder, true);
 
                 String srcAddInLangPath = null;
-                String tempLangFolder = AutodeskAutoloaderPath + "\\Contents\\" + ReleaseValues.GetReleaseNumberV() + @"\Winx64\AutoCAD" + @"\Resources\Language";
+                String destLangFolder = AutodeskAutoloaderPath + "\\Contents\\" + ReleaseValues.GetReleaseNumberV() + @"\Winx64\AutoCAD" + @"\Resources\Language";
                 srcAddInLangPath = ReleaseValues.GetAWPRoot() + @"\aisol\CADIntegration\DWG\Language";
-                DirectoryCopy(srcAddInLangPath, tempLangFolder, true);
+                DirectoryCopy(srcAddInLangPath, destLangFolder, true);
 
                 String srcAddInPath = ReleaseValues.GetAWPRoot() + @"\aisol\CADIntegration\DWG\winx64";
                 String dest2018 = AutodeskAutoloaderPath + "\\Contents\\" + ReleaseValues.GetReleaseNumberV() + @"\Winx64\AutoCAD" + @"\2018";
@@ -826,7 +825,7 @@ namespace CADConfigurationUtility
 
                 //Copy the Help Path
                 String helpFileSrc = ReleaseValues.GetAWPRoot() + @"\commonfiles\help\en-us\help\ref_cad\cadAutoCAD.html";
-                String helpFileDest = tempImagesFolder + @"\cadAutoCAD.html";
+                String helpFileDest = destImagesFolder + @"\cadAutoCAD.html";
 
                 // If the help source is missing, an empty page is created so the HelpFile entry in
                 // the manifest still points at an existing file.
