@@ -345,23 +345,20 @@ namespace CADConfigurationUtility
         /// </summary>
         public bool IsProcessRunFromNetworkLocation(ref string NetworkMachineName)
         {
-            string dirName = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            string executingPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-            string executingPath;
-            executingPath = dirName;
-
-            System.IO.DriveInfo systemDrive;
+            System.IO.DriveInfo executingDrive;
 
             try
             {
                 // DriveInfo throws for a UNC path, so UNC locations end up in the outer catch
                 // below rather than in this branch.
-                systemDrive = new System.IO.DriveInfo(executingPath);
-                if (systemDrive.DriveType == DriveType.Network)
+                executingDrive = new System.IO.DriveInfo(executingPath);
+                if (executingDrive.DriveType == DriveType.Network)
                 {
                     try
                     {
-                        if (systemDrive.RootDirectory != null)
+                        if (executingDrive.RootDirectory != null)
                         {
                             // A failure to parse the path as a Uri is swallowed here, so a network
                             // drive still returns true even when no host name is found.
@@ -557,8 +554,7 @@ namespace CADConfigurationUtility
         /// </summary>
         public bool ReadUpdateSpatialStatus()
         {
-            bool bSuccess = true;
-            return bSuccess;
+            return true;
         }
 
         /// <summary>
@@ -708,8 +704,7 @@ namespace CADConfigurationUtility
                                     {
                                         for (int k = 0; k < list[i].ChildNodes[j].ChildNodes.Count; k++)
                                         {
-                                            XmlNode h = list[i].ChildNodes[j].ChildNodes[k];
-                                            ProcessNodesCADInfo(h);
+                                            ProcessNodesCADInfo(list[i].ChildNodes[j].ChildNodes[k]);
                                         }
                                     }
                                 }
@@ -728,8 +723,7 @@ namespace CADConfigurationUtility
                             {
                                 for (int j = 0; j < list[i].ChildNodes.Count; j++)
                                 {
-                                    XmlNode h = list[i].ChildNodes[j];
-                                    ProcessNodesCADInfo(h);
+                                    ProcessNodesCADInfo(list[i].ChildNodes[j]);
 
                                 }
                             }
@@ -740,8 +734,7 @@ namespace CADConfigurationUtility
                             {
                                 for (int j = 0; j < list[i].ChildNodes.Count; j++)
                                 {
-                                    XmlNode h = list[i].ChildNodes[j];
-                                    ProcessNodesCADInfo(h);
+                                    ProcessNodesCADInfo(list[i].ChildNodes[j]);
 
                                 }
                             }
