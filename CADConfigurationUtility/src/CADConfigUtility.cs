@@ -34,15 +34,15 @@ namespace CADConfigurationUtility
         {
             bool bisLinux = false;
             Console.OutputEncoding = Encoding.UTF8;
-            PlatformID considerMe = System.Environment.OSVersion.Platform;
-            if (considerMe == PlatformID.Unix)
+            PlatformID platform = System.Environment.OSVersion.Platform;
+            if (platform == PlatformID.Unix)
             {
                 bisLinux = true;
             }
 
             String StrWinOrLinux;
             // IntPtr.Size of 8 means a 64-bit process, which selects the 64-bit bin folder name.
-            if (IntPtr.Size.ToString() == "8")
+            if (IntPtr.Size == 8)
             {
                 if (!bisLinux)
                 {
@@ -76,10 +76,10 @@ namespace CADConfigurationUtility
                 return -1;
             }
 
-            string utProvedFileName = fmBindir + @"/Melviren.Utilities.dll";
-            if (!File.Exists(utProvedFileName))
+            string utilitiesDllPath = fmBindir + @"/Melviren.Utilities.dll";
+            if (!File.Exists(utilitiesDllPath))
             {
-                Console.WriteLine("{0} does not exist, CAD Configuration Manager cannot continue", utProvedFileName);
+                Console.WriteLine("{0} does not exist, CAD Configuration Manager cannot continue", utilitiesDllPath);
                 return -1;
             }
 
@@ -176,15 +176,15 @@ namespace CADConfigurationUtility
         static void AddResolveHandler()
         {
             bool bisLinux = false;
-            PlatformID considerMe = System.Environment.OSVersion.Platform;
+            PlatformID platform = System.Environment.OSVersion.Platform;
 
-            if (considerMe == PlatformID.Unix)
+            if (platform == PlatformID.Unix)
             {
                 bisLinux = true;
             }
 
             String StrWinOrLinux;
-            if (IntPtr.Size.ToString() == "8")
+            if (IntPtr.Size == 8)
             {
                 if (!bisLinux)
                 {
