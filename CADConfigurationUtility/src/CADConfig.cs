@@ -70,7 +70,7 @@ namespace CADConfigurationUtility
             this.CadExentionsDictionary = new Dictionary<eSupportedCADTypes, string>();
             foreach (var cadType in Enum.GetValues(typeof(eSupportedCADTypes)))
             {
-                this.CadExentionsDictionary.Add((eSupportedCADTypes)cadType, getSupportedCadExension((eSupportedCADTypes)cadType).ToString());
+                this.CadExentionsDictionary.Add((eSupportedCADTypes)cadType, getSupportedCadExension((eSupportedCADTypes)cadType));
             }
         }
         /// <summary>
@@ -202,8 +202,6 @@ namespace CADConfigurationUtility
                 pathToStringtable = ReleaseValues.GetAWPRoot() + @"/commonfiles/language/" + locale + @"/CAD/CADUtilityStringTable.xml";
             }
 
-            string actualString;
-
             if (File.Exists(pathToStringtable))
             {
                 using (StreamReader sr = new StreamReader(pathToStringtable))
@@ -243,8 +241,7 @@ namespace CADConfigurationUtility
                     {
                         // Subtracting 1 drops the '<' that the loop stepped over. In the example,
                         // start 16 and end 22 give the five characters " done".
-                        actualString = content.Substring(start, end - start - 1);
-                        return actualString;
+                        return content.Substring(start, end - start - 1);
                     }
                     catch (Exception exception)
                     {
@@ -268,8 +265,6 @@ namespace CADConfigurationUtility
             string locale = ReleaseValues.GetLocale();
             string pathToStringtable = awpRoot + @"\commonfiles\Language\" + locale + @"\CAD\CADUtilityStringTable.xml";
             Console.WriteLine("pathtostringtable is {0}", pathToStringtable);
-
-            string actualString;
 
             if (File.Exists(pathToStringtable))
             {
@@ -297,8 +292,7 @@ namespace CADConfigurationUtility
 
                     try
                     {
-                        actualString = content.Substring(start, end - start - 1);
-                        return actualString;
+                        return content.Substring(start, end - start - 1);
                     }
                     catch (Exception exception)
                     {
@@ -513,7 +507,7 @@ namespace CADConfigurationUtility
 
                     keyNode_6 = doc.CreateElement("KEY");
 
-                    keyNode_6.SetAttribute("ObjectName", ReleaseValues.GetReleaseNumberV().ToString());
+                    keyNode_6.SetAttribute("ObjectName", ReleaseValues.GetReleaseNumberV());
                     keyNode_6.SetAttribute("RegObjectType", "0");
 
                     keysNode_5.AppendChild(keyNode_6);
@@ -928,7 +922,7 @@ namespace CADConfigurationUtility
 
                     keyNode_6 = doc.CreateElement("KEY");
 
-                    keyNode_6.SetAttribute("ObjectName", ReleaseValues.GetReleaseNumberV().ToString());
+                    keyNode_6.SetAttribute("ObjectName", ReleaseValues.GetReleaseNumberV());
                     keyNode_6.SetAttribute("RegObjectType", "0");
 
                     keysNode_5.AppendChild(keyNode_6);
