@@ -1836,7 +1836,7 @@ namespace CADConfigurationUtility
                 {
                     ap.Start();
 
-                    // 200000 ms is 200 seconds, much longer than the 30-second Windows waits.
+                    // 200000 ms is 200 seconds, much longer than the 30-second base wait on Windows.
                     timeout = 200000;
 
                     // Wait until registration succeeds, or timeout happens
