@@ -23,17 +23,17 @@ namespace CADConfigurationUtility
             {
                 if (_bIsUNIX)
                 {
-                    string akefileContents = null;
-                    string akefilePath = ReleaseValues.GetAWPRoot() + "/../install.log";
+                    string installLogContents = null;
+                    string installLogPath = ReleaseValues.GetAWPRoot() + "/../install.log";
 
-                    using (StreamReader sr = new StreamReader(akefilePath))
+                    using (StreamReader sr = new StreamReader(installLogPath))
                     {
-                        akefileContents = sr.ReadToEnd();
+                        installLogContents = sr.ReadToEnd();
                     }
                     char[] delimiterChars = { '\r', '\n', ' ' };
-                    string[] words = akefileContents.Split(delimiterChars);
+                    string[] words = installLogContents.Split(delimiterChars);
 
-                    string akefileInstallerName = null;
+                    string installerName = null;
                     int counter = 0;
 
                     foreach (string s in words)
@@ -43,7 +43,7 @@ namespace CADConfigurationUtility
                         // has already been increased, so words[counter] is the next word.
                         if (s == "Installer:")
                         {
-                            akefileInstallerName = words[counter];
+                            installerName = words[counter];
                             break;
                         }
                     }
@@ -54,7 +54,7 @@ namespace CADConfigurationUtility
 
                     // On UNIX only the user who installed the suite, or root, counts as
                     // privileged.
-                    if (currentUserName == akefileInstallerName || currentUserName == "root")
+                    if (currentUserName == installerName || currentUserName == "root")
                     {
                         return true;
                     }
