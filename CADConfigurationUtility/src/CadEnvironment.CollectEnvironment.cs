@@ -119,7 +119,7 @@ namespace CADConfigurationUtility
             Console.WriteLine("");
 
             // Check environment variables
-            string bUnconfigure = System.Environment.GetEnvironmentVariable("UNCONFIGURE_CAD");
+            string unconfigureCad = System.Environment.GetEnvironmentVariable("UNCONFIGURE_CAD");
 
             // Output locations must be set before the logger paths are copied from them below.
             setOutputFileLocations();
@@ -150,7 +150,7 @@ namespace CADConfigurationUtility
                 bWbEnvVariableSet = true;
             }
 
-            if (bUnconfigure != null)
+            if (unconfigureCad != null)
             {
                 _bUnconfigure = true;
             }   // Environment Variables
