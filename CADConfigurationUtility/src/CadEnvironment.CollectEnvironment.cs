@@ -745,10 +745,10 @@ namespace CADConfigurationUtility
                     setCatiaV5UnconfigureFlagsForProductUnconfigContext(ref packageConfigState);
                     break;
                 case eSupportedCADTypes.SolidWorks:
-                    setSolidWorksNXUnconfigureFlagsForProductUnconfigContext(ref packageConfigState);
+                    setSolidWorksUnconfigureFlagsForProductUnconfigContext(ref packageConfigState);
                     break;
                 case eSupportedCADTypes.SolidEdge:
-                    setSolidEdgeNXUnconfigureFlagsForProductUnconfigContext(ref packageConfigState);
+                    setSolidEdgeUnconfigureFlagsForProductUnconfigContext(ref packageConfigState);
                     break;
                 case eSupportedCADTypes.AutoCAD:
                     setAutoCadUnconfigureFlagsForProductUnconfigContext(ref packageConfigState);
@@ -837,7 +837,7 @@ namespace CADConfigurationUtility
                 }
             }
         }
-        private void setSolidEdgeNXUnconfigureFlagsForProductUnconfigContext(ref InstalledConfiguredPackages packageConfigState)
+        private void setSolidEdgeUnconfigureFlagsForProductUnconfigContext(ref InstalledConfiguredPackages packageConfigState)
         {
             bool bInstalled;
             if (_bConfigureSEProducts && _bConfigureSESpatial)
@@ -849,7 +849,7 @@ namespace CADConfigurationUtility
                 }
             }
         }
-        private void setSolidWorksNXUnconfigureFlagsForProductUnconfigContext(ref InstalledConfiguredPackages packageConfigState)
+        private void setSolidWorksUnconfigureFlagsForProductUnconfigContext(ref InstalledConfiguredPackages packageConfigState)
         {
             bool bInstalled;
             if (_bConfigureSWProducts && _bConfigureSWSpatial)
