@@ -475,8 +475,8 @@ namespace CADConfigurationUtility
                 // Geometry Prereqs config or reconfigure
 
                 // Determine if the process is running from a network location
-                String folderLocation = "";
-                Boolean bIsNetworkExecution = IsProcessRunFromNetworkLocation(ref folderLocation);
+                String networkMachineName = "";
+                Boolean bIsNetworkExecution = IsProcessRunFromNetworkLocation(ref networkMachineName);
 
                 // AdminInstallNetworkWarning
 
