@@ -184,13 +184,13 @@ namespace CADConfigurationUtility
             String commonFilesDir = "";
             // Keys are read from HKLM without write access. A missing path gives null and returns
             // null.
-            RegistryKey currentUserKey = Registry.LocalMachine.OpenSubKey(proeRegistryPath, false);
-            if (currentUserKey != null)
+            RegistryKey creoKey = Registry.LocalMachine.OpenSubKey(proeRegistryPath, false);
+            if (creoKey != null)
             {
-                bool pathNotFound = false;
+                bool installFound = false;
                 //iterate through install directories under PTC Creo Parametric
 
-                String[] shipCodeSubkeyNamesStrArr = currentUserKey.GetSubKeyNames();
+                String[] shipCodeSubkeyNamesStrArr = creoKey.GetSubKeyNames();
                 foreach (String shipCodeName in shipCodeSubkeyNamesStrArr)
                 {
                     RegistryKey shipCodeSubkey = Registry.LocalMachine.OpenSubKey(proeRegistryPath + "\\" + shipCodeName, false);
@@ -234,7 +234,7 @@ namespace CADConfigurationUtility
                             // The flag is set to true when a matching install is found. The outer
                             // loop breaks on it, and the method returns the common files path only
                             // when it is true.
-                            pathNotFound = true;
+                            installFound = true;
 
                             commonFilesDir=  (String)versionSubkey.GetValue("CommonFilesLocation");
 
@@ -266,10 +266,10 @@ namespace CADConfigurationUtility
                         shipCodeSubkey.Close();
                     }
                     // The scan stops after the first ship code whose InstallDir matches.
-                    if (pathNotFound) { break; }
+                    if (installFound) { break; }
                 }
-                currentUserKey.Close();
-                if (!pathNotFound)
+                creoKey.Close();
+                if (!installFound)
                 {
                     //attempt to locate overrides for older AWP Root versions
                     bool foundOverridePath = false;
@@ -993,13 +993,13 @@ namespace CADConfigurationUtility
             String decimalSep = numberInfo.NumberDecimalSeparator;
 
 
-            RegistryKey currentUserKey = Registry.LocalMachine.OpenSubKey(proeRegistryPath, false);
-            if (currentUserKey != null)
+            RegistryKey creoKey = Registry.LocalMachine.OpenSubKey(proeRegistryPath, false);
+            if (creoKey != null)
             {
-                bool pathNotFound = false;
+                bool installFound = false;
                 //iterate through install directories under PTC Creo Parametric
 
-                String[] shipCodeSubkeyNamesStrArr = currentUserKey.GetSubKeyNames();
+                String[] shipCodeSubkeyNamesStrArr = creoKey.GetSubKeyNames();
                 foreach (String shipCodeName in shipCodeSubkeyNamesStrArr)
                 {
                     RegistryKey shipCodeSubkey = Registry.LocalMachine.OpenSubKey(proeRegistryPath + "\\" + shipCodeName, false);
@@ -1041,7 +1041,7 @@ namespace CADConfigurationUtility
                             }
                             // Set to true on a match, so that the outer loop stops after this ship
                             // code.
-                            pathNotFound = true;
+                            installFound = true;
                             // Stores the ship code read from the registry.
                             // readCreoRegistryForCommonFiles uses it later to trim a common files
                             // path.
@@ -1080,7 +1080,7 @@ namespace CADConfigurationUtility
                             if (reportDetectionInLog) MessageLogger.WriteMessageLineToLog("ShipCode is: " + (String)versionSubkey.GetValue("Shipcode"));
                             versionSubkey.Close();
                             shipCodeSubkey.Close();
-                            currentUserKey.Close();
+                            creoKey.Close();
 
                             // The first matching ship code ends the search, with the version and
                             // ship code already stored.
@@ -1088,10 +1088,10 @@ namespace CADConfigurationUtility
                         }
                         shipCodeSubkey.Close();
                     }
-                    if (pathNotFound) { break; }
+                    if (installFound) { break; }
                 }
-                currentUserKey.Close();
-                if (!pathNotFound)
+                creoKey.Close();
+                if (!installFound)
                 {
                     // False tells detectPEVersion to try the Creo 2.0 key next.
                     if (reportDetectionInLog) MessageLogger.WriteMessageLineToLog("Install Directory for this date code doesn't match specified installation path.  Please confirm your install path is correct");
@@ -1116,7 +1116,7 @@ namespace CADConfigurationUtility
             bool foundCreoBase = false;
             bool foundCreoBase_p = false;
             bool foundCreoBasePExtra = false;
-            bool foundCreoBasePReleaseExtra = false;
+            bool foundCreoBaseExtra = false;
             try
             {
                 string xmlCreobaseFilename;
@@ -1160,7 +1160,7 @@ namespace CADConfigurationUtility
                 DirectoryInfo dirInfo = new DirectoryInfo(basePath);
 
                 System.IO.DirectoryInfo[] subDirsArr = null;
-                Boolean bPath = false;
+                Boolean subDirsUnreadable = false;
 
                 try
                 {
@@ -1170,10 +1170,10 @@ namespace CADConfigurationUtility
                 {
                     // A missing or unreadable common files folder only skips the subfolder scan.
                     // Detection goes on with the other candidates.
-                    bPath = true;
+                    subDirsUnreadable = true;
                 }
 
-                if (!bPath)
+                if (!subDirsUnreadable)
                 {
 
                     // Every subfolder that holds bin\pim\xml\creobase.p.xml replaces the previous
@@ -1250,12 +1250,12 @@ namespace CADConfigurationUtility
                     else
                     {
                         if (reportDetectionInLog) MessageLogger.WriteMessageLineToLog("Searching for file " + xmlCreoBase_Path + " ... Found");
-                        foundCreoBasePReleaseExtra = true;
+                        foundCreoBaseExtra = true;
                     }
                 }
 
                 // The registry is consulted only when none of the four XML files exists.
-                if (!foundCreoBase && !foundCreoBase_p && !foundCreoBasePExtra && !foundCreoBasePReleaseExtra)
+                if (!foundCreoBase && !foundCreoBase_p && !foundCreoBasePExtra && !foundCreoBaseExtra)
                 {
                     // A non-admin user never reaches the registry lookup. With no XML found, the
                     // version is taken as 2, so the pre-3.0 DLL names are chosen, and true is
@@ -1420,7 +1420,7 @@ namespace CADConfigurationUtility
                     return true;
 
                 }
-                else if (foundCreoBasePReleaseExtra)
+                else if (foundCreoBaseExtra)
                 {
                     XmlDocument doc = new XmlDocument();
                     // The same loader setting applies here.
