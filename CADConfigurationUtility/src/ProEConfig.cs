@@ -190,16 +190,14 @@ namespace CADConfigurationUtility
                 bool installFound = false;
                 //iterate through install directories under PTC Creo Parametric
 
-                String[] shipCodeSubkeyNamesStrArr = creoKey.GetSubKeyNames();
-                foreach (String shipCodeName in shipCodeSubkeyNamesStrArr)
+                foreach (String shipCodeName in creoKey.GetSubKeyNames())
                 {
                     RegistryKey shipCodeSubkey = Registry.LocalMachine.OpenSubKey(proeRegistryPath + "\\" + shipCodeName, false);
                     if (shipCodeSubkey != null)
                     {
                         //iterate through datedates in each shipModules
                         String mostRecentDatedate = "000";
-                        String[] dateCodeSubkeyNamesStrArr = shipCodeSubkey.GetSubKeyNames();
-                        foreach (String subkeyName in dateCodeSubkeyNamesStrArr)
+                        foreach (String subkeyName in shipCodeSubkey.GetSubKeyNames())
                         {
                             try
                             {
@@ -989,8 +987,7 @@ namespace CADConfigurationUtility
         /// </summary>
         private bool readCreoRegistry(String proeRegistryPath, double cadVersion, bool reportDetectionInLog)
         {
-            System.Globalization.NumberFormatInfo numberInfo = System.Globalization.NumberFormatInfo.InvariantInfo;
-            String decimalSep = numberInfo.NumberDecimalSeparator;
+            String decimalSep = System.Globalization.NumberFormatInfo.InvariantInfo.NumberDecimalSeparator;
 
 
             RegistryKey creoKey = Registry.LocalMachine.OpenSubKey(proeRegistryPath, false);
@@ -999,8 +996,7 @@ namespace CADConfigurationUtility
                 bool installFound = false;
                 //iterate through install directories under PTC Creo Parametric
 
-                String[] shipCodeSubkeyNamesStrArr = creoKey.GetSubKeyNames();
-                foreach (String shipCodeName in shipCodeSubkeyNamesStrArr)
+                foreach (String shipCodeName in creoKey.GetSubKeyNames())
                 {
                     RegistryKey shipCodeSubkey = Registry.LocalMachine.OpenSubKey(proeRegistryPath + "\\" + shipCodeName, false);
                     if (shipCodeSubkey != null)
@@ -1008,8 +1004,7 @@ namespace CADConfigurationUtility
 
                         //iterate through datedates in each shipModules
                         String mostRecentDatedate = "000";
-                        String[] dateCodeSubkeyNamesStrArr = shipCodeSubkey.GetSubKeyNames();
-                        foreach (String subkeyName in dateCodeSubkeyNamesStrArr)
+                        foreach (String subkeyName in shipCodeSubkey.GetSubKeyNames())
                         {
                             try
                             {
@@ -1065,8 +1060,7 @@ namespace CADConfigurationUtility
                             _versionPE = Convert.ToDouble(currentCADVersion, System.Globalization.CultureInfo.InvariantCulture);
 
                             Decimal currentCADVersionDecimal;
-                            System.Globalization.NumberStyles styles = System.Globalization.NumberStyles.Float;
-                            if (Decimal.TryParse(currentCADVersion, styles, System.Globalization.CultureInfo.InvariantCulture, out currentCADVersionDecimal))
+                            if (Decimal.TryParse(currentCADVersion, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out currentCADVersionDecimal))
                             {
                                 _versionPE = Decimal.ToDouble(currentCADVersionDecimal);
                             }
@@ -1279,9 +1273,8 @@ namespace CADConfigurationUtility
                     if (reportDetectionInLog) MessageLogger.WriteMessageLineToLog("Searching for Creo 3.0+ .....");
                     // The second argument is the current _versionPE. readCreoRegistry reads it
                     // into cadVersion but does not use it.
-                    bool found30 = readCreoRegistry(proeRegistryPath, getPEVersion(),
-                        reportDetectionInLog);
-                    if (found30)
+                    if (readCreoRegistry(proeRegistryPath, getPEVersion(),
+                        reportDetectionInLog))
                     {
                         return true;
                     }
@@ -1291,9 +1284,8 @@ namespace CADConfigurationUtility
                     if (reportDetectionInLog) MessageLogger.WriteMessageLineToLog("Searching for Creo 2.0 .....");
                     proeRegistryPath = "SOFTWARE\\Wow6432Node\\PTC\\Creo Parametric";
                     // The Creo 2.0 key is tried only when the 3.0+ key had no matching install.
-                    bool found20 = readCreoRegistry(proeRegistryPath, getPEVersion(),
-                        reportDetectionInLog);
-                    if (found20)
+                    if (readCreoRegistry(proeRegistryPath, getPEVersion(),
+                        reportDetectionInLog))
                     {
                         return true;
                     }
@@ -1362,9 +1354,7 @@ namespace CADConfigurationUtility
                     try
                     {
                         Decimal versionPEDecimal;
-                        System.Globalization.NumberStyles styles = System.Globalization.NumberStyles.Float;
-
-                        if (Decimal.TryParse(version, styles, System.Globalization.CultureInfo.InvariantCulture, out versionPEDecimal))
+                        if (Decimal.TryParse(version, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out versionPEDecimal))
                         {
                             _versionPE = Decimal.ToDouble(versionPEDecimal);
                         }
@@ -1399,9 +1389,7 @@ namespace CADConfigurationUtility
                     try
                     {
                         Decimal versionPEDecimal;
-                        System.Globalization.NumberStyles styles = System.Globalization.NumberStyles.Float;
-
-                        if (Decimal.TryParse(version, styles, System.Globalization.CultureInfo.InvariantCulture, out versionPEDecimal))
+                        if (Decimal.TryParse(version, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out versionPEDecimal))
                         {
                             _versionPE = Decimal.ToDouble(versionPEDecimal);
                         }
@@ -1435,9 +1423,7 @@ namespace CADConfigurationUtility
                     try
                     {
                         Decimal versionPEDecimal;
-                        System.Globalization.NumberStyles styles = System.Globalization.NumberStyles.Float;
-
-                        if (Decimal.TryParse(version, styles, System.Globalization.CultureInfo.InvariantCulture, out versionPEDecimal))
+                        if (Decimal.TryParse(version, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out versionPEDecimal))
                         {
                             _versionPE = Decimal.ToDouble(versionPEDecimal);
                         }
