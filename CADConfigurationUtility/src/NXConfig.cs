@@ -338,9 +338,9 @@ using System.Threading.Tasks;
                 return null;
             }
         }
-        catch (System.Exception maxOut)
+        catch (System.Exception e)
         {
-            MessageLogger.WriteMessageLineToLog("***********   UG Inspect Execution Exception:   " + maxOut.ToString());
+            MessageLogger.WriteMessageLineToLog("***********   UG Inspect Execution Exception:   " + e.ToString());
             return null;
         }
 
@@ -350,8 +350,7 @@ using System.Threading.Tasks;
         cmd.StandardInput.Close();
         if (cmd.ExitCode != 0)
           MessageLogger.WriteMessageLineToLog("UG Inspect ExitCode code " + cmd.ExitCode);
-        string line=output.Result;
-        return line;
+        return output.Result;
     }
 
     private string collectUgInspectUnixOutput(string UGInstallationPath, bool _bIsUNIX, bool _bDebug)
@@ -670,9 +669,9 @@ using System.Threading.Tasks;
           }
         }
       }
-      catch (System.Exception configFile)
+      catch (System.Exception e)
       {
-                MessageLogger.WriteMessageLineToLog("exception caught of type "+configFile.ToString());
+                MessageLogger.WriteMessageLineToLog("exception caught of type "+e.ToString());
         return false;
       }
       return true;
