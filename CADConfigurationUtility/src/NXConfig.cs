@@ -838,23 +838,23 @@ using System.Threading.Tasks;
         userMelmedexFilesDir=Melmedex.Utilities.Registry.Registry.UserFileFolder;
       }
 
-      bool foundMelvirenYmlFile=true;
+      bool foundMelvirenXmlFile=true;
 
-      string melvirenYmlFile;
+      string melvirenXmlFile;
       if (!_bIsUNIX)
-        melvirenYmlFile = userMelmedexFilesDir + "\\append\\NX.Component.XML";                  
+        melvirenXmlFile = userMelmedexFilesDir + "\\append\\NX.Component.XML";                  
       else if (userMelmedexFilesDir[userMelmedexFilesDir.Length-1]!= '/')
-        melvirenYmlFile = userMelmedexFilesDir + "/append/NX.Component.XML";
+        melvirenXmlFile = userMelmedexFilesDir + "/append/NX.Component.XML";
         else
-        melvirenYmlFile = userMelmedexFilesDir + "append/NX.Component.XML";
+        melvirenXmlFile = userMelmedexFilesDir + "append/NX.Component.XML";
 
-      string userSwYmlFile;
+      string userSwXmlFile;
       if (!_bIsUNIX)
-        userSwYmlFile = userMelmedexFilesDir + "\\append\\NX.Software.XML";      
+        userSwXmlFile = userMelmedexFilesDir + "\\append\\NX.Software.XML";      
       else if (userMelmedexFilesDir[userMelmedexFilesDir.Length-1]!= '/')
-        userSwYmlFile = userMelmedexFilesDir + "/append/NX.Software.XML";      
+        userSwXmlFile = userMelmedexFilesDir + "/append/NX.Software.XML";      
       else
-        userSwYmlFile = userMelmedexFilesDir + "append/NX.Software.XML";      
+        userSwXmlFile = userMelmedexFilesDir + "append/NX.Software.XML";      
 
       try
       {
@@ -864,17 +864,17 @@ using System.Threading.Tasks;
         {
           if (!_bIsUNIX)
           {
-            if (File.Exists(melvirenYmlFile))
-              File.Delete(melvirenYmlFile);
+            if (File.Exists(melvirenXmlFile))
+              File.Delete(melvirenXmlFile);
             else {
-              foundMelvirenYmlFile=false;
-              MessageLogger.WriteMessageLineToLog ("deleteMelvirenRegistryXML NX failed, file "+melvirenYmlFile+" does not exist");
+              foundMelvirenXmlFile=false;
+              MessageLogger.WriteMessageLineToLog ("deleteMelvirenRegistryXML NX failed, file "+melvirenXmlFile+" does not exist");
             }
           }
         }
 
-        if (File.Exists(userSwYmlFile))
-          File.Delete(userSwYmlFile);
+        if (File.Exists(userSwXmlFile))
+          File.Delete(userSwXmlFile);
         else return true;
       }
       catch (Exception e)
@@ -885,8 +885,8 @@ using System.Threading.Tasks;
       
       // The success message is written only when the component file existed or its delete was
       // skipped.
-      if (foundMelvirenYmlFile)
-        MessageLogger.WriteMessageLineToLog("Successfully Removed: \r\n\t "+userSwYmlFile);
+      if (foundMelvirenXmlFile)
+        MessageLogger.WriteMessageLineToLog("Successfully Removed: \r\n\t "+userSwXmlFile);
       
       return true;
     }
