@@ -105,8 +105,7 @@ namespace CADConfigurationUtility
                         sw.WriteLine("");
                         sw.WriteLine("\t<!-- User-friendly name for addin -->");
                         sw.WriteLine("\t<ModuleName>");
-                        string str = "\t\tMELMEDEX " + ReleaseValues.GetReleaseNumberFormatted();
-                        sw.WriteLine(str);
+                        sw.WriteLine("\t\tMELMEDEX " + ReleaseValues.GetReleaseNumberFormatted());
                         sw.WriteLine("\t</ModuleName>");
 
                         sw.WriteLine("");
