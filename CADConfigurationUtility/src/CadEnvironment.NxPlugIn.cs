@@ -19,7 +19,7 @@ namespace CADConfigurationUtility
         private void configureNxForPlugIn(bool bIsAdminInstall, bool bIsNetworkInstall, ref InstalledConfiguredPackages packageConfigState)
         {
 
-            /* UNCONFIGURE NX****************************************/
+            /* CONFIGURE NX******************************************/
             if (_bUnconfigure == false)
             {
                 MessageLogger.WriteMessageLineToLog("______________________________________________________________________");
@@ -32,10 +32,10 @@ namespace CADConfigurationUtility
                 {
                     // An NXConfig instance is built here only to look up the localized result
                     // strings; the same pattern repeats in every early-exit branch below.
-                    NXConfig nxConfig11 = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
+                    NXConfig nxConfig = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
 
-                    _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig11.getLocalizedString("NOT_CONFIG") + nxConfig11.getLocalizedString("NO_INSTALL") + Environment.NewLine;
-                    Console.WriteLine("NX  Workbench PlugIn" + nxConfig11.getLocalizedString("NOT_CONFIG") + nxConfig11.getLocalizedString("NO_INSTALL"));
+                    _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + nxConfig.getLocalizedString("NO_INSTALL") + Environment.NewLine;
+                    Console.WriteLine("NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + nxConfig.getLocalizedString("NO_INSTALL"));
                     return;
                 }
 
@@ -44,11 +44,11 @@ namespace CADConfigurationUtility
                 // end of this block.
                 if (_UGInstallLocation == null)
                 {
-                    NXConfig nxConfig1 = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
+                    NXConfig nxConfig = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
                     MessageLogger.WriteMessageLineToLog("UG_BASE_DIR is null");
-                    MessageLogger.WriteMessageLineToLog("NX  Workbench PlugIn " + nxConfig1.getLocalizedString("NOT_CONFIG"));
-                    _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig1.getLocalizedString("NOT_CONFIG") + nxConfig1.getLocalizedString("NO_INSTALL") + Environment.NewLine;
-                    Console.WriteLine("NX  Workbench PlugIn" + nxConfig1.getLocalizedString("NOT_CONFIG") + nxConfig1.getLocalizedString("NO_INSTALL"));
+                    MessageLogger.WriteMessageLineToLog("NX  Workbench PlugIn " + nxConfig.getLocalizedString("NOT_CONFIG"));
+                    _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + nxConfig.getLocalizedString("NO_INSTALL") + Environment.NewLine;
+                    Console.WriteLine("NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + nxConfig.getLocalizedString("NO_INSTALL"));
                     return; // no plug-in if UG_BASE_DIR is not defined
                 }
 
@@ -121,9 +121,9 @@ namespace CADConfigurationUtility
                 else
                 {
                     MessageLogger.WriteMessageLineToLog("");
-                    NXConfig nxConfig0 = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
-                    MessageLogger.WriteMessageLineToLog("NX  Workbench PlugIn " + nxConfig0.getLocalizedString("NOT_CONFIG"));
-                    _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig0.getLocalizedString("NOT_CONFIG") + Environment.NewLine;
+                    NXConfig nxConfig = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
+                    MessageLogger.WriteMessageLineToLog("NX  Workbench PlugIn " + nxConfig.getLocalizedString("NOT_CONFIG"));
+                    _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + Environment.NewLine;
                 }
             }
 
@@ -141,10 +141,10 @@ namespace CADConfigurationUtility
                 // 
                 if (validateNxSchemaPath() == false)
                 {
-                    NXConfig nxConfig11 = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
+                    NXConfig nxConfig = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
 
-                    _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig11.getLocalizedString("NOT_CONFIG") + nxConfig11.getLocalizedString("NO_INSTALL") + Environment.NewLine;
-                    Console.WriteLine("NX  Workbench PlugIn" + nxConfig11.getLocalizedString("NOT_CONFIG") + nxConfig11.getLocalizedString("NO_INSTALL"));
+                    _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + nxConfig.getLocalizedString("NO_INSTALL") + Environment.NewLine;
+                    Console.WriteLine("NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + nxConfig.getLocalizedString("NO_INSTALL"));
                     return;
                 }
 
@@ -271,17 +271,17 @@ namespace CADConfigurationUtility
                             // A custom directories file that is set but does not exist means the
                             // plug-in was never configured, so this is reported without adding an
                             // error.
-                            NXConfig nxConfig0 = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
-                            Console.WriteLine("NX  Workbench PlugIn" + nxConfig0.getLocalizedString("NOT_CONFIG"));
-                            _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig0.getLocalizedString("NOT_CONFIG") + Environment.NewLine;
+                            NXConfig nxConfig = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
+                            Console.WriteLine("NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG"));
+                            _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + Environment.NewLine;
 
                         }
                     }
                     else
                     {
-                        NXConfig nxConfig0 = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
-                        Console.WriteLine("NX  Workbench PlugIn" + nxConfig0.getLocalizedString("NOT_CONFIG"));
-                        _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig0.getLocalizedString("NOT_CONFIG") + Environment.NewLine;
+                        NXConfig nxConfig = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
+                        Console.WriteLine("NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG"));
+                        _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig.getLocalizedString("NOT_CONFIG") + Environment.NewLine;
 
                     }
 
@@ -336,10 +336,10 @@ namespace CADConfigurationUtility
                 // Any exception from either path ends up here, is logged with its full text and is
                 // reported as a configure failure even during an unconfigure run; it is not added
                 // to _errorsString.
-                NXConfig nxConfig0 = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
+                NXConfig nxConfig = new NXConfig(_bIsUNIX, _bIsAdmin, _bIsAdminInstall, _UGCustomDirFileEnvVar, _bConfigForOnlyAdminUser, _bIsNetworkInstall, ref packageConfigState);  // To handle localized characters
                 MessageLogger.WriteMessageLineToLog("NX  Workbench PlugIn\t\t\tSkipped due to exception " + e.ToString());
-                Console.WriteLine("NX  Workbench PlugIn" + nxConfig0.getLocalizedString("CONFIG_FAIL"));
-                _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig0.getLocalizedString("CONFIG_FAIL") + Environment.NewLine;
+                Console.WriteLine("NX  Workbench PlugIn" + nxConfig.getLocalizedString("CONFIG_FAIL"));
+                _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig.getLocalizedString("CONFIG_FAIL") + Environment.NewLine;
 
             }
 
