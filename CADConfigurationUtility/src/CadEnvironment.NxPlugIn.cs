@@ -97,10 +97,10 @@ namespace CADConfigurationUtility
                         }
                     }
 
-                    bool bPluginDllIsReadable = false;
-                    // bPluginDllIsReadable is only looked at in the unconfigure path; during
+                    bool bFailedToDeleteFiles = false;
+                    // bFailedToDeleteFiles is only looked at in the unconfigure path; during
                     // configure any registration failure is treated as a registration error.
-                    if (nxConfig.registerDll_NX(_bUnconfigure, _bConfigForOnlyAdminUser, _bConfigureUGSpatial, ref bPluginDllIsReadable) == false)
+                    if (nxConfig.registerDll_NX(_bUnconfigure, _bConfigForOnlyAdminUser, _bConfigureUGSpatial, ref bFailedToDeleteFiles) == false)
                     {
                         Console.WriteLine("NX  Workbench PlugIn" + nxConfig.getLocalizedString("CONFIG_FAIL") + " -- " + nxConfig.getLocalizedString("REG_ERR"));
                         _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxConfig.getLocalizedString("CONFIG_FAIL") + " -- " + nxConfig.getLocalizedString("REG_ERR") + Environment.NewLine;
@@ -222,15 +222,16 @@ namespace CADConfigurationUtility
                             nxlocalConfig.detectUGVersion(_UGInstallLocation, _bIsUNIX, _bDebug);
                             MessageLogger.WriteMessageLineToLog("NX version detected " + nxlocalConfig.getUGInspectVersion());
 
-                            bool bPluginDllIsReadable = false;
+                            bool bFailedToDeleteFiles = false;
                             // registerDll_NX is called with _bUnconfigure true, so on this path it
                             // removes the registration instead of adding it.
-                            if (nxlocalConfig.registerDll_NX(_bUnconfigure, _bConfigForOnlyAdminUser, _bConfigureUGSpatial, ref bPluginDllIsReadable) == false)
+                            if (nxlocalConfig.registerDll_NX(_bUnconfigure, _bConfigForOnlyAdminUser, _bConfigureUGSpatial, ref bFailedToDeleteFiles) == false)
                             {
-                                // If the registration call fails but the plug-in DLL could be
-                                // read, the plug-in is treated as never having been configured and
-                                // no error is recorded; only an unreadable DLL counts as an error.
-                                if (bPluginDllIsReadable == false)
+                                // If the registration call fails because the registry files could
+                                // not be deleted, the plug-in is treated as never having been
+                                // configured and no error is recorded; any other failure counts
+                                // as an error.
+                                if (bFailedToDeleteFiles == false)
                                 {
                                     Console.WriteLine("NX  Workbench PlugIn" + nxlocalConfig.getLocalizedString("UNCONFIG_FAIL") + " -- " + nxlocalConfig.getLocalizedString("REG_ERR"));
                                     _configurationResultsStr = _configurationResultsStr + "NX  Workbench PlugIn" + nxlocalConfig.getLocalizedString("UNCONFIG_FAIL") + " -- " + nxlocalConfig.getLocalizedString("REG_ERR") + Environment.NewLine;

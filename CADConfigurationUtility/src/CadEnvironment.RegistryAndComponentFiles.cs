@@ -569,11 +569,11 @@ namespace CADConfigurationUtility
             
             if (bPlugInExists)
             {
-                bool bUGII_DIR_Added = false;
+                bool bFailedToDeleteFiles = false;
 
 
-                //Reference the static helper method
-                if (false == nxConfiguration.registerDll_NX(this._bUnconfigure, this._bConfigForOnlyAdminUser, this._bConfigureUGSpatial, ref bUGII_DIR_Added))
+                //Reference the helper method
+                if (false == nxConfiguration.registerDll_NX(this._bUnconfigure, this._bConfigForOnlyAdminUser, this._bConfigureUGSpatial, ref bFailedToDeleteFiles))
                 {
 
                     if (false == _bUnconfigure)
