@@ -30,8 +30,7 @@ namespace CADConfigurationUtility
 
             // Nothing is registered or removed unless the CADNexusV3 key is present; without it
             // only a not-configured line is logged and shown.
-            bool IsCatiaInstalled = this.determineCadNexusInstalled();
-            if (IsCatiaInstalled)
+            if (this.determineCadNexusInstalled())
             {
                 string catiaV5DllPath = ReleaseValues.GetAWPRoot()+ "\\aisol\\CADIntegration\\CATIAV5_PI\\winx64\\WBCatia5ImportCOM.dll";
 
@@ -315,11 +314,9 @@ namespace CADConfigurationUtility
 
             // With no LD_LIBRARY_PATH line in the file, nothing is inserted and the last four
             // slots stay null, which string.Join writes as empty strings, so the result gains
-            // three trailing newlines. Splitting on '\r' and '\n' separately turns each CRLF into
+            // four trailing newlines. Splitting on '\r' and '\n' separately turns each CRLF into
             // an empty line, so CRLF files come back with doubled line breaks joined by "\n".
-            string newFileText = string.Join("\n", updatedStringsArray);
-
-            return newFileText;
+            return string.Join("\n", updatedStringsArray);
 
         }
         /// <summary>
