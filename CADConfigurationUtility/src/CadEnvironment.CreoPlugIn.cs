@@ -618,12 +618,12 @@ namespace CADConfigurationUtility
                         RegistryKey regWFCurr = Registry.LocalMachine.OpenSubKey(subKeyWithInstNum, false);
                         if (regWFCurr != null)
                         {
-                            string save_location = (string)regWFCurr.GetValue("InstallDir");
+                            string installDir = (string)regWFCurr.GetValue("InstallDir");
                             // Only an instance whose InstallDir string equals the install location
                             // exactly counts as a match. A trailing backslash or a case difference
                             // makes it miss, which is one reason the caller strips the trailing
                             // backslash first.
-                            if (save_location != this._PEInstallLocation)
+                            if (installDir != this._PEInstallLocation)
                             {
                                 regWFCurr.Close();
                                 regDateCode.Close();
