@@ -23,7 +23,6 @@ namespace CADConfigurationUtility
 
         private void configureJTOpen(Readers readers, ref InstalledConfiguredPackages packageConfigState)
         {
-            bool bIsSpatialInstalled = packageConfigState.JTOpenInstalled;
             try
             {
                 // The Readers object does the registration. The configured flag changes only on
@@ -31,9 +30,9 @@ namespace CADConfigurationUtility
                 bool bSuccess = readers.melvirenRegisterJTOpen(_bUnconfigure);
                 // readers.bNotConfig is passed so the message can report a not-configured state as
                 // well as success or failure.
-                string wbName = readers.createOutputMessage("JT  Workbench Reader", bSuccess, _bUnconfigure, readers.bNotConfig);
-                _configurationResultsStr += wbName + Environment.NewLine;
-                Console.WriteLine("{0}", wbName);
+                string resultLine = readers.createOutputMessage("JT  Workbench Reader", bSuccess, _bUnconfigure, readers.bNotConfig);
+                _configurationResultsStr += resultLine + Environment.NewLine;
+                Console.WriteLine("{0}", resultLine);
                 if (bSuccess)
                 {
                     if (_bUnconfigure)
@@ -47,15 +46,14 @@ namespace CADConfigurationUtility
 
         private void configureCatiaV6(Readers readers, ref InstalledConfiguredPackages packageConfigState)
         {
-            bool bIsSpatialInstalled = packageConfigState.Catia6Installed;
             try
             {
                 // Same pattern as JT: the CatiaV6 configured flag follows the direction only when
                 // registration succeeds.
                 bool bSuccess = readers.melvirenRegisterCatiaV6(_bUnconfigure);
-                string wbName = readers.createOutputMessage("CatiaV6 Workbench Reader", bSuccess, _bUnconfigure, readers.bNotConfig);
-                _configurationResultsStr += wbName + Environment.NewLine;
-                Console.WriteLine("{0}", wbName);
+                string resultLine = readers.createOutputMessage("CatiaV6 Workbench Reader", bSuccess, _bUnconfigure, readers.bNotConfig);
+                _configurationResultsStr += resultLine + Environment.NewLine;
+                Console.WriteLine("{0}", resultLine);
                 if (bSuccess)
                 {
                     if (_bUnconfigure)
@@ -69,15 +67,14 @@ namespace CADConfigurationUtility
 
         private void configureCatiaV4(Readers readers, ref InstalledConfiguredPackages packageConfigState)
         {
-            bool bIsSpatialInstalled = packageConfigState.Catia4Installed;
             try
             {
                 // Same pattern as JT: the CatiaV4 configured flag follows the direction only when
                 // registration succeeds.
                 bool bSuccess = readers.melvirenRegisterCatiaV4(_bUnconfigure);
-                string wbName = readers.createOutputMessage("CatiaV4 Workbench Reader", bSuccess, _bUnconfigure, readers.bNotConfig);
-                _configurationResultsStr += wbName + Environment.NewLine;
-                Console.WriteLine("{0}", wbName);
+                string resultLine = readers.createOutputMessage("CatiaV4 Workbench Reader", bSuccess, _bUnconfigure, readers.bNotConfig);
+                _configurationResultsStr += resultLine + Environment.NewLine;
+                Console.WriteLine("{0}", resultLine);
                 if (bSuccess)
                 {
                     if (_bUnconfigure)
@@ -124,8 +121,6 @@ namespace CADConfigurationUtility
                     _bConfigureProeSpatial = false;
                     _bConfigureWbPePlugIn = true;
                 }
-
-                bool bIfPEWBPlugInIsPresent = packageConfigState.CreoParametricInstalledWB;
 
                 // For a network install that was not started from the GUI and got no Creo
                 // command-line argument, the reader or plug-in choice recorded in
@@ -264,11 +259,11 @@ namespace CADConfigurationUtility
                 {
                     // In reader mode the registry XML points at the reader DLL instead of the
                     // plug-in DLL. The ProgId is also chosen by mode.
-                    string sPgId = sw.getDllPath();
+                    string sDllPath = sw.getDllPath();
                     if (_bConfigureSWSpatial)
-                        sPgId = readers.getDll();
+                        sDllPath = readers.getDll();
                     bSuccess = sw.createMelvirenRegistryXML2(
-                            sPgId, _bConfigForOnlyAdminUser, sw.getProgId(_bConfigureSWSpatial),
+                            sDllPath, _bConfigForOnlyAdminUser, sw.getProgId(_bConfigureSWSpatial),
                                             eSupportedCADTypes.SolidWorks, _bIsAdmin, _bIsAdminInstall,
                                             _bIsNetworkInstall, "SolidWorks", null, _bIsUNIX);
                 }
@@ -552,13 +547,13 @@ namespace CADConfigurationUtility
                 }
                 else
                 {
-                    bool bACADProdIsInstalled3730 = false;
-                    string dllPath3730 = dwg.getDllPath();
+                    bool bACADProdIsInstalled = false;
+                    string dllPath = dwg.getDllPath();
 
 
                     // With no AutoCAD installation located, the method returns early. Nothing is
                     // appended to the results or errors, only the console and log lines.
-                    if (string.IsNullOrEmpty(dllPath3730))
+                    if (string.IsNullOrEmpty(dllPath))
                     {
                         string strMessage = "ACAD Workbench PlugIn" + dwg.getLocalizedString("NOT_CONFIG"); // .NET plugin
                         Console.WriteLine("{0}", strMessage);
@@ -567,13 +562,13 @@ namespace CADConfigurationUtility
 
                     }
 
-                    if (File.Exists(dllPath3730)) // Check if the plugin is present
+                    if (File.Exists(dllPath)) // Check if the plugin is present
                     {
-                        bACADProdIsInstalled3730 = true;
+                        bACADProdIsInstalled = true;
                     }
 
                     // compose a string
-                    if (!bACADProdIsInstalled3730)
+                    if (!bACADProdIsInstalled)
                     {
                         string strMessage = "ACAD Workbench PlugIn" + dwg.getLocalizedString("NOT_CONFIG"); // .NET plugin
                         Console.WriteLine("{0}", strMessage);
@@ -584,7 +579,7 @@ namespace CADConfigurationUtility
                     {
                         // This flag is set to true and never changed, so a failed add-in loader
                         // removal is always reported as UNCONFIG_FAIL.
-                        bool bIfACAD3730WBPlugInIsPresentInRegistry = true;
+                        bool bIfACADWBPlugInIsPresentInRegistry = true;
 
                         bool addInLoader = false;
                         if (_bUnconfigure)
@@ -619,7 +614,7 @@ namespace CADConfigurationUtility
                         {
                             if (_bUnconfigure)
                             {
-                                if (bIfACAD3730WBPlugInIsPresentInRegistry)
+                                if (bIfACADWBPlugInIsPresentInRegistry)
                                 {
                                     string strMessage = "ACAD Workbench PlugIn" + dwg.getLocalizedString("UNCONFIG_FAIL");
                                     _configurationResultsStr += strMessage + Environment.NewLine;
@@ -784,7 +779,7 @@ namespace CADConfigurationUtility
                         // steps must succeed for UNCONFIG_SUCCESS.
                         Boolean bRemoveAddinFileSuccessful = rc.removeAddinFile();
                         Boolean bGenericRevitUnconfigurationSuccessful;
-                        bGenericRevitUnconfigurationSuccessful = bGenericRevitUnconfigurationSuccessful = rc.deleteMelvirenRegistryXML(_logWriterPath, _bConfigForOnlyAdminUser);
+                        bGenericRevitUnconfigurationSuccessful = rc.deleteMelvirenRegistryXML(_logWriterPath, _bConfigForOnlyAdminUser);
                         if (bRemoveAddinFileSuccessful && (bGenericRevitUnconfigurationSuccessful != false))
                         {
                             String stateChanged = "Revit Workbench PlugIn" + rc.getLocalizedString("UNCONFIG_SUCCESS");
