@@ -21,7 +21,7 @@ namespace CADConfigurationUtility
             try
             {
                 // On an unconfigure run where SpaceClaim was not named on the command line,
-                // SpaceClaim is switched off for this call only. Line 211 switches it back on.
+                // SpaceClaim is switched off for this call only. The check at the end switches it back on.
                 if (_bUnconfigureSpecified && !_bCommandArgSCDM)
                 {
                     _bConfigureSpaceClaim = false;
@@ -65,7 +65,7 @@ namespace CADConfigurationUtility
                             bSCFound = true;
                         }
 
-                        string spaceClaimDesktopFileName;
+                        string resultLine;
 
                         if (bSCFound)
                         {
@@ -93,22 +93,22 @@ namespace CADConfigurationUtility
                                     {
                                         if (SCManager.IsSpaceClaimEngineeringPresent)
                                         {
-                                            spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
+                                            resultLine = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
                                             _spaceClaimType = eSpaceClaimConfigurationSource.Engineering;
                                         }
                                         else
                                         {
-                                            spaceClaimDesktopFileName = "SCDM  Workbench  PlugIn" + SCManager.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
+                                            resultLine = "SCDM  Workbench  PlugIn" + SCManager.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
                                             _spaceClaimType = eSpaceClaimConfigurationSource.DirectModeler;
                                         }
                                     }
                                     else if (_spaceClaimType == eSpaceClaimConfigurationSource.Engineering)
                                     {
-                                        spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
+                                        resultLine = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
                                     }
                                     else
                                     {
-                                        spaceClaimDesktopFileName = "SCDM  Workbench  PlugIn" + SCManager.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
+                                        resultLine = "SCDM  Workbench  PlugIn" + SCManager.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
                                     }
                                     packageConfigState.SpaceClaimConfigured = true;
                                 }
@@ -118,28 +118,28 @@ namespace CADConfigurationUtility
                                     {
                                         if (SCManager.IsSpaceClaimEngineeringPresent)
                                         {
-                                            spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_FAIL") + System.Environment.NewLine;
+                                            resultLine = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_FAIL") + System.Environment.NewLine;
                                             _spaceClaimType = eSpaceClaimConfigurationSource.Engineering;
-                                            _errorsString = _errorsString + spaceClaimDesktopFileName;
+                                            _errorsString = _errorsString + resultLine;
                                         }
                                         else
                                         {
-                                            spaceClaimDesktopFileName = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_FAIL") + System.Environment.NewLine;
+                                            resultLine = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_FAIL") + System.Environment.NewLine;
                                             _spaceClaimType = eSpaceClaimConfigurationSource.DirectModeler;
-                                            _errorsString = _errorsString + spaceClaimDesktopFileName;
+                                            _errorsString = _errorsString + resultLine;
                                         }
                                     }
                                     else
                                     {
                                         if (_spaceClaimType == eSpaceClaimConfigurationSource.Engineering)
                                         {
-                                            spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_FAIL") + System.Environment.NewLine;
+                                            resultLine = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_FAIL") + System.Environment.NewLine;
                                         }
                                         else
                                         {
-                                            spaceClaimDesktopFileName = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_FAIL") + System.Environment.NewLine;
+                                            resultLine = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("CONFIG_FAIL") + System.Environment.NewLine;
                                         }
-                                        _errorsString = _errorsString + spaceClaimDesktopFileName;
+                                        _errorsString = _errorsString + resultLine;
                                     }
                                     packageConfigState.SpaceClaimConfigured = false;
                                 }
@@ -152,20 +152,20 @@ namespace CADConfigurationUtility
                                     {
                                         if (SCManager.IsSpaceClaimEngineeringPresent)
                                         {
-                                            spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_SUCCESS") + System.Environment.NewLine;
+                                            resultLine = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_SUCCESS") + System.Environment.NewLine;
                                         }
                                         else
                                         {
-                                            spaceClaimDesktopFileName = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_SUCCESS") + System.Environment.NewLine;
+                                            resultLine = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_SUCCESS") + System.Environment.NewLine;
                                         }
                                     }
                                     else if (_spaceClaimType == eSpaceClaimConfigurationSource.Engineering)
                                     {
-                                        spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_SUCCESS") + System.Environment.NewLine;
+                                        resultLine = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_SUCCESS") + System.Environment.NewLine;
                                     }
                                     else
                                     {
-                                        spaceClaimDesktopFileName = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_SUCCESS") + System.Environment.NewLine;
+                                        resultLine = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_SUCCESS") + System.Environment.NewLine;
                                     }
                                     packageConfigState.SpaceClaimConfigured = false;
                                 }
@@ -176,25 +176,25 @@ namespace CADConfigurationUtility
 
                                         if (SCManager.IsSpaceClaimEngineeringPresent)
                                         {
-                                            spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
+                                            resultLine = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
                                         }
                                         else
                                         {
-                                            spaceClaimDesktopFileName = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
+                                            resultLine = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
                                         }
-                                        _errorsString = _errorsString + spaceClaimDesktopFileName;
+                                        _errorsString = _errorsString + resultLine;
                                     }
                                     else
                                     {
                                         if (_spaceClaimType == eSpaceClaimConfigurationSource.Engineering)
                                         {
-                                            spaceClaimDesktopFileName = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
+                                            resultLine = "SCE  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
                                         }
                                         else
                                         {
-                                            spaceClaimDesktopFileName = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
+                                            resultLine = "SCDM  Workbench PlugIn" + SCManager.getLocalizedString("UNCONFIG_FAIL") + System.Environment.NewLine;
                                         }
-                                        _errorsString = _errorsString + spaceClaimDesktopFileName;
+                                        _errorsString = _errorsString + resultLine;
                                     }
                                     // A failed unconfigure leaves the package marked as
                                     // configured, because its entries may still be in place.
@@ -206,14 +206,14 @@ namespace CADConfigurationUtility
                         {
                             // Neither product is present. The result line always names SCDM, and
                             // nothing is added to the error list.
-                            spaceClaimDesktopFileName = "SCDM  Workbench  PlugIn" + SCManager.getLocalizedString("NOT_CONFIG") + System.Environment.NewLine;
+                            resultLine = "SCDM  Workbench  PlugIn" + SCManager.getLocalizedString("NOT_CONFIG") + System.Environment.NewLine;
                         }
 
                         // The same result line goes to the log, the results summary and the
                         // console, in that order.
-                        MessageLogger.WriteMessageLineToLog(spaceClaimDesktopFileName);
-                        _configurationResultsStr = _configurationResultsStr + spaceClaimDesktopFileName;
-                        Console.Write(spaceClaimDesktopFileName);
+                        MessageLogger.WriteMessageLineToLog(resultLine);
+                        _configurationResultsStr = _configurationResultsStr + resultLine;
+                        Console.Write(resultLine);
                     }
                     catch (Exception e)
                     {
@@ -221,7 +221,7 @@ namespace CADConfigurationUtility
                     }
                 }
 
-                // Restores the flag that line 27 cleared, so the next pass starts with SpaceClaim
+                // Restores the flag cleared at the start, so the next pass starts with SpaceClaim
                 // enabled again. This runs even when configuration fails, because the inner catch
                 // handles every exception from that block.
                 if (_bUnconfigureSpecified && !_bCommandArgSCDM)
@@ -346,7 +346,7 @@ namespace CADConfigurationUtility
                                     rStringOut = "SE  Workbench PlugIn" + SEConfigObject.getLocalizedString("CONFIG_SUCCESS") + System.Environment.NewLine;
                                     packageConfigState.SolidEdgeConfigured = true;
                                     // A successful normal-plugin configure records that the reader
-                                    // is not in use. The reader path at line 382 sets this value
+                                    // is not in use. The reader path below sets this value
                                     // to true.
                                     packageConfigState.SolidEdgeReader = false;
                                 }
@@ -468,11 +468,11 @@ namespace CADConfigurationUtility
 
                 // flag to avoid writing false message in log file
                 bool noInitialState = false;
-                bool tempBool = false;
+                bool bPlugInNotInstalled = false;
                 // configProduct reports through its ref arguments. noInitialState tells an
-                // unconfigure there was nothing to remove, and tempBool tells a configure the
+                // unconfigure there was nothing to remove, and bPlugInNotInstalled tells a configure the
                 // product was not there to configure.
-                bool configSuccess = TCConfigObject.configProduct(_bUnconfigure, ref noInitialState, ref tempBool,_bSilentInstall);
+                bool configSuccess = TCConfigObject.configProduct(_bUnconfigure, ref noInitialState, ref bPlugInNotInstalled,_bSilentInstall);
 
                 if (configSuccess == true)
                 {
@@ -515,7 +515,7 @@ namespace CADConfigurationUtility
 			        Console.WriteLine("{0} {1}", tcPlugin, TCConfigObject.getLocalizedString("NOT_CONFIG"));
                     }
                 }
-                else if (tempBool)
+                else if (bPlugInNotInstalled)
                 {
                     _configurationResultsStr = _configurationResultsStr + tcPlugin + TCConfigObject.getLocalizedString("NOT_CONFIG") + System.Environment.NewLine;
                     Console.WriteLine("{0} {1}", tcPlugin, TCConfigObject.getLocalizedString("NOT_CONFIG"));
@@ -645,8 +645,7 @@ namespace CADConfigurationUtility
                                         bool bIsAdmin, string userName, bool bUnconfigMode,bool bIsAdminInstall, ref InstalledConfiguredPackages packageConfigState)
         {
             // Local time, formatted by the current culture.
-            DateTime dt = DateTime.Now;
-            string timeNow = dt.ToString();
+            string timeNow = DateTime.Now.ToString();
 
             if (!bIsUNIX)
             {
@@ -685,7 +684,7 @@ namespace CADConfigurationUtility
                 }
                 
                 // The WindowsPrincipal constructor throws on a null identity. A null principal
-                // cannot happen after new, so line 635 never runs.
+                // cannot happen after new, so its null check never sets uRole.
                 System.Security.Principal.WindowsPrincipal windowsPrincipal = new System.Security.Principal.WindowsPrincipal(windowsIdentity);
 
                 if (windowsPrincipal == null)
@@ -790,8 +789,7 @@ namespace CADConfigurationUtility
                     MessageLogger.WriteMessageLineToLog("Mode:                   " + mode);   
                 }
 
-                // Always true at this point, because null was replaced with "Undetermined" at line
-                // 617.
+                // Always true at this point, because null was replaced with "Undetermined" above.
                 if (installingUser != null)
                 {
                     MessageLogger.WriteMessageLineToLog("Installing User:        " + installingUser);
@@ -839,7 +837,7 @@ namespace CADConfigurationUtility
 
                 string sysDir = ReleaseValues.GetSystemDir();
 
-                // The UNIX counterpart of line 682, with a Linux default.
+                // The UNIX counterpart of the winx64 default above, with a Linux default.
                 if (sysDir == null)
                 {
                     sysDir = "Linux64";
@@ -868,7 +866,7 @@ namespace CADConfigurationUtility
                 MessageLogger.WriteMessageLineToLog("processDirectory        " + processDirectory);
                 MessageLogger.WriteMessageLineToLog("process " + ReleaseValues.GetAwpRootVariableName()+"     " + ReleaseValues.GetAWPRoot());
                 // Calls GetSystemDir again, not the local sysDir, so the line can differ from the
-                // default set at line 775.
+                // default set above.
                 MessageLogger.WriteMessageLineToLog("MELMEDEX_SYSDIR            " + ReleaseValues.GetSystemDir());
                 MessageLogger.WriteMessageLineToLog("LOCALE                  " + locale);
                 MessageLogger.WriteMessageLineToLog("Current User:           " + userName);
@@ -940,7 +938,7 @@ namespace CADConfigurationUtility
 
                 String sDllPath = spatialDllDirPath + "DSSpatialImportCOM.dll" ;
 
-                // Without the spatial directory, bCat5Success stays false. The check at line 880
+                // Without the spatial directory, bCat5Success stays false. The reporting check below
                 // then reports NOT_CONFIG rather than a failure.
                 if (Directory.Exists(spatialDllDirPath))
                 {
@@ -962,7 +960,7 @@ namespace CADConfigurationUtility
                     if (bCat5Success)
                     {
                         // This branch tests the _bUnconfigure field, not the bUnconfigure
-                        // parameter used at line 869.
+                        // parameter used for the registry XML step above.
                         if (!_bUnconfigure)
                         {
                             MessageLogger.WriteMessageLineToLog("CatiaV5 WorkBench Reader " + CADConfigObject.getLocalizedString("CONFIG_SUCCESS"));
