@@ -42,7 +42,7 @@ namespace CADConfigurationUtility
                 int index = assignment.Success ? assignment.Index : -1;
                 while (content[index++] != '=') ;
 
-                int envStartIndex = index;
+                int valueEnd = index;
 
                 // The value ends at the next occurrence of export
                 bool exportTriggered = false;
@@ -50,19 +50,18 @@ namespace CADConfigurationUtility
                 {
                     // Scans forward from just after '=' to the first "export" anywhere after it,
                     // so the value runs up to the next export statement, not the end of the line.
-                    if ((content[envStartIndex] == 'e') && (content[envStartIndex + 1] == 'x') && (content[envStartIndex + 2] == 'p') && (content[envStartIndex + 3] == 'o') && (content[envStartIndex + 4] == 'r') && (content[envStartIndex + 5] == 't'))
+                    if ((content[valueEnd] == 'e') && (content[valueEnd + 1] == 'x') && (content[valueEnd + 2] == 'p') && (content[valueEnd + 3] == 'o') && (content[valueEnd + 4] == 'r') && (content[valueEnd + 5] == 't'))
                         exportTriggered = true;
                     else
-                        envStartIndex++;
+                        valueEnd++;
                 }
 
                 // move back to last white space
-                envStartIndex--;
+                valueEnd--;
 
                 // The length excludes the character just before "export". For example, with '='
                 // followed by "abc\nexport", the value is "abc" and the newline is dropped.
-                int envEndIndex = envStartIndex - index;
-                string returnEnvVarValue = content.Substring(index, envEndIndex);
+                string returnEnvVarValue = content.Substring(index, valueEnd - index);
 
                 errorLogWriter.WriteLine("done");
                 return returnEnvVarValue;
@@ -102,10 +101,10 @@ namespace CADConfigurationUtility
             // The folder holding the start command counts only if it contains parametric.exe or
             // proe.exe and is named bin. Its parent is then the install point.
             String peRegPath = peStartCmd.Remove(peStartCmd.LastIndexOf('\\'));
-            string btFolder = peRegPath.Substring(peRegPath.LastIndexOf('\\'));
+            string lastFolder = peRegPath.Substring(peRegPath.LastIndexOf('\\'));
             if (File.Exists(peRegPath + "\\parametric.exe") || File.Exists(peRegPath + "\\proe.exe"))
             {
-                if (btFolder == "\\bin")
+                if (lastFolder == "\\bin")
                     peInstallPoint = peRegPath.Remove(peRegPath.LastIndexOf('\\'));
             }
 
