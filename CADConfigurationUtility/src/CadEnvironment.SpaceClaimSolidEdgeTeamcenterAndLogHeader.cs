@@ -546,7 +546,7 @@ namespace CADConfigurationUtility
         {
             // IntPtr.Size is 8 only in a 64-bit process, so this reflects the bitness of the
             // process, not of the OS.
-            if (IntPtr.Size.ToString() == "8")
+            if (IntPtr.Size == 8)
             {
                 return true;
             }
