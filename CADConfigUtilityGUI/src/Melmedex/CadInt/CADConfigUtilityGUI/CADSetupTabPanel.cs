@@ -415,14 +415,13 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
         /// </summary>
         private void populateMenuBar()
         {
-            string enTitle = "&" + _cadConfig.getLocalizedString("HELP_MENU");
-            Menu riptTitleMenu = new Menu(enTitle);
+            Menu helpMenu = new Menu("&" + _cadConfig.getLocalizedString("HELP_MENU"));
             MenuBar topMenuBar = this._win.CreateMenuBar();
-            topMenuBar.Items.Insert(0, riptTitleMenu);
+            topMenuBar.Items.Insert(0, helpMenu);
 
-            MenuItem riptHelpMenuitem = new MenuItem(_cadConfig.getLocalizedString("HELP_MENU_ITEM"));
-            riptTitleMenu.Items.Add(riptHelpMenuitem);
-            riptHelpMenuitem.Clicked += new MenuItemClickEventDelegate(menu_HelpClick);
+            MenuItem helpMenuItem = new MenuItem(_cadConfig.getLocalizedString("HELP_MENU_ITEM"));
+            helpMenu.Items.Add(helpMenuItem);
+            helpMenuItem.Clicked += new MenuItemClickEventDelegate(menu_HelpClick);
 
         }
         // Open Help and get it displayed
@@ -1412,14 +1411,14 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             t.AddRow(Melmedex.UI.Toolkit.SizeType.Absolute, m_iNavRowSize);
             t.AddRow(Melmedex.UI.Toolkit.SizeType.Absolute, m_iBufRowSize);
 
-            string C_ROOT = System.Environment.GetEnvironmentVariable("TC_ROOT");
+            string TC_ROOT = System.Environment.GetEnvironmentVariable("TC_ROOT");
             string IMAN_ROOT = System.Environment.GetEnvironmentVariable("IMAN_ROOT");
 
             // TC_ROOT is preferred over IMAN_ROOT. When both are empty, the location taken from
             // the CAD environment in the constructor is kept.
-            if (!string.IsNullOrEmpty(C_ROOT))
+            if (!string.IsNullOrEmpty(TC_ROOT))
             {
-                _tcInstallPointStr = C_ROOT;
+                _tcInstallPointStr = TC_ROOT;
             }
             else if (!string.IsNullOrEmpty(IMAN_ROOT))
             {
@@ -3404,7 +3403,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                 "/../CADConfigurationMgr.log";
             }
 
-            string configFilePath = commonLogFilePath;
+            string logFilePath = commonLogFilePath;
 
             if (File.Exists(winLogFilePath))
             {
@@ -3414,13 +3413,13 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                     DateTime commonModTime = File.GetLastWriteTime(commonLogFilePath);
                     if (commonModTime.CompareTo(winModTime) < 0)
                     {
-                        configFilePath = winLogFilePath;
+                        logFilePath = winLogFilePath;
                     }
 
                 }
                 else
                 {
-                    configFilePath = winLogFilePath;
+                    logFilePath = winLogFilePath;
                 }
             }
             else
@@ -3440,7 +3439,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             string inBuff;
             try
             {
-                using (StreamReader reader = new System.IO.StreamReader(configFilePath))
+                using (StreamReader reader = new System.IO.StreamReader(logFilePath))
                 {
                     inBuff = reader.ReadToEnd();
                 }
