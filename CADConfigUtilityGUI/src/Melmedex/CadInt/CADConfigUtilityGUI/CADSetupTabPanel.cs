@@ -373,9 +373,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                 this._windowMgr.AllowDrop = false;
 
                 // The pane header is hidden below, so an empty name is never shown.
-                string paneName = "";
-
-                this._cadTabPane = new Melmedex.UI.Toolkit.WindowManager.Pane(paneName, this._windowMgr);
+                this._cadTabPane = new Melmedex.UI.Toolkit.WindowManager.Pane("", this._windowMgr);
                 this._cadTabPane.ShowHeader = false;
 
                 this._cadTabPane.AddControl(this._cadTabControl, null, "");
@@ -1912,9 +1910,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
 
                 int numberChars = indexPosition - startHere;
 
-                string environmentVariableValue = inBuff.Substring(startHere, numberChars);
-
-                return environmentVariableValue;
+                return inBuff.Substring(startHere, numberChars);
             }
             catch
             {
@@ -1967,9 +1963,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
                 envVariableStr = envVariableStr.Substring(0, envVariableStr.LastIndexOf('/'));
             }
 
-            string installPoint = envVariableStr;
-
-            return installPoint;
+            return envVariableStr;
         }
         #endregion
 
