@@ -1057,26 +1057,26 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
 
 
             //POPULATE TABLE
-            t.SetCell(_acadCheckBox, 1, labelColumnPosisition , 1, spanNumber);
+            t.SetCell(_acadCheckBox, (int)SelectCADListAltColumn1.ACAD, labelColumnPosisition , 1, spanNumber);
             // Option panels are indented one column past their check box and span two rows.
-            t.SetCell(_acadRadioButtonLayoutPanel, 2, labelColumnPosisition + 1, 2, spanNumber);
-            t.SetCell(_catia4CheckBox, 4, labelColumnPosisition, 1, spanNumber);
+            t.SetCell(_acadRadioButtonLayoutPanel, (int)SelectCADListAltColumn1.ACAD_READER, labelColumnPosisition + 1, 2, spanNumber);
+            t.SetCell(_catia4CheckBox, (int)SelectCADListAltColumn1.CATIA4, labelColumnPosisition, 1, spanNumber);
 
-            t.SetCell(_catia5CheckBox, 5, labelColumnPosisition , 1, spanNumber);
-            t.SetCell(_catiaRadioButtonLayoutPanel, 6, labelColumnPosisition + 1, 2, spanNumber);
-            t.SetCell(_catia6CheckBox, 8, labelColumnPosisition , 1, spanNumber);
-            t.SetCell(_osdmCheckBox, 9, labelColumnPosisition, 1, spanNumber);
+            t.SetCell(_catia5CheckBox, (int)SelectCADListAltColumn1.CATIA5, labelColumnPosisition , 1, spanNumber);
+            t.SetCell(_catiaRadioButtonLayoutPanel, (int)SelectCADListAltColumn1.CAT_SPATIAL, labelColumnPosisition + 1, 2, spanNumber);
+            t.SetCell(_catia6CheckBox, (int)SelectCADListAltColumn1.CATIA6, labelColumnPosisition , 1, spanNumber);
+            t.SetCell(_osdmCheckBox, (int)SelectCADListAltColumn1.OSM, labelColumnPosisition, 1, spanNumber);
 
 
             // 48 / 10 is 4 in integer arithmetic, so the middle band starts at column 20.
             int columnPosisition = NumberColumns / 10 * 5;
-            t.SetCell(_peCheckBox, 1, columnPosisition , 1, spanNumber);
-            t.SetCell(_proeRadioButtonLayoutPanel, 2, columnPosisition + 1, 2, spanNumber);
-            t.SetCell(_aiCheckBox, 4, columnPosisition , 1, spanNumber);
-            t.SetCell(_aiRadioButtonLayoutPanel, 5, columnPosisition + 1, 2, spanNumber);
-            t.SetCell(_jtOpenCheckBox, 7, columnPosisition , 1, spanNumber);
-            t.SetCell(_nxCheckBox, 8, columnPosisition , 1, spanNumber);
-            t.SetCell(_nxRadioButtonLayoutPanel, 9, columnPosisition + 1, 2, spanNumber);
+            t.SetCell(_peCheckBox, (int)SelectCADListAltColumn2.PE, columnPosisition , 1, spanNumber);
+            t.SetCell(_proeRadioButtonLayoutPanel, (int)SelectCADListAltColumn2.PE_SPATIAL, columnPosisition + 1, 2, spanNumber);
+            t.SetCell(_aiCheckBox, (int)SelectCADListAltColumn2.AI, columnPosisition , 1, spanNumber);
+            t.SetCell(_aiRadioButtonLayoutPanel, (int)SelectCADListAltColumn2.AI_SPATIAL, columnPosisition + 1, 2, spanNumber);
+            t.SetCell(_jtOpenCheckBox, (int)SelectCADListAltColumn2.JT, columnPosisition , 1, spanNumber);
+            t.SetCell(_nxCheckBox, (int)SelectCADListAltColumn2.NX, columnPosisition , 1, spanNumber);
+            t.SetCell(_nxRadioButtonLayoutPanel, (int)SelectCADListAltColumn2.NX_SPATIAL, columnPosisition + 1, 2, spanNumber);
 
             // 48 / 10 * 10 is 40, so the right band starts at column 40, 8 columns before the
             // right edge.
@@ -1098,19 +1098,19 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             {
                 _scEngineerRadioButton.IsChecked = true;
 
-                t.SetCell(_seCheckBox, 1, columnPosisition , 1, spanNumber);
-                t.SetCell(_seRadioButtonLayoutPanel, 2, columnPosisition + 1, 2, spanNumber);
-                t.SetCell(_spaceClaimCheckBox, 4, columnPosisition , 1, spanNumber);
-                t.SetCell(_scRadioButtonLayoutPanel, 5, columnPosisition + 1, 2, spanNumber);
-                t.SetCell(_swCheckBox, 7, columnPosisition , 1, spanNumber);
-                t.SetCell(_swRadioButtonLayoutPanel, 8, columnPosisition + 1, 2, spanNumber);
-                t.SetCell(_tcCheckBox, 10, columnPosisition , 1, spanNumber);
+                t.SetCell(_seCheckBox, (int)SelectCADListAltColumn3.SE, columnPosisition , 1, spanNumber);
+                t.SetCell(_seRadioButtonLayoutPanel, (int)SelectCADListAltColumn3.SE_READER, columnPosisition + 1, 2, spanNumber);
+                t.SetCell(_spaceClaimCheckBox, (int)SelectCADListAltColumn3.SC, columnPosisition , 1, spanNumber);
+                t.SetCell(_scRadioButtonLayoutPanel, (int)SelectCADListAltColumn3.SC_ENGINEER, columnPosisition + 1, 2, spanNumber);
+                t.SetCell(_swCheckBox, (int)SelectCADListAltColumn3.SW, columnPosisition , 1, spanNumber);
+                t.SetCell(_swRadioButtonLayoutPanel, (int)SelectCADListAltColumn3.SW_SPATIAL, columnPosisition + 1, 2, spanNumber);
+                t.SetCell(_tcCheckBox, (int)SelectCADListAltColumn3.TC, columnPosisition , 1, spanNumber);
             }
             else
             {
-                t.SetCell(_seCheckBox, 1, columnPosisition , 1, spanNumber);
-                t.SetCell(_seRadioButtonLayoutPanel, 2, columnPosisition + 1, 2, spanNumber);
-                t.SetCell(_spaceClaimCheckBox, 4, columnPosisition , 1, spanNumber);
+                t.SetCell(_seCheckBox, (int)SelectCADListAltColumn3.SE, columnPosisition , 1, spanNumber);
+                t.SetCell(_seRadioButtonLayoutPanel, (int)SelectCADListAltColumn3.SE_READER, columnPosisition + 1, 2, spanNumber);
+                t.SetCell(_spaceClaimCheckBox, (int)SelectCADListAltColumn3.SC, columnPosisition , 1, spanNumber);
                 t.SetCell(_swCheckBox, 5, columnPosisition, 1, spanNumber);
                 t.SetCell(_swRadioButtonLayoutPanel, 6, columnPosisition + 1, 2, spanNumber);
                 t.SetCell(_tcCheckBox, 8, columnPosisition , 1, spanNumber);
@@ -1122,7 +1122,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             _userRadioButtonLayoutPanel.Enabled = true;
 
             // Row 13 is the navigation row.
-            t.SetCell(_cadSelNextBtn, 13, 47, 1, 16);
+            t.SetCell(_cadSelNextBtn, (int)SelectCADListAltColumn3.Navigation, 47, 1, 16);
 
             // Set the Default on the radio buttons
             if (IsCallerAdministrator())
@@ -1235,26 +1235,26 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             _peNextBtn.Click += new Melmedex.UI.Toolkit.EventDelegate(this.NextTab);
             _backBtn.Click += new Melmedex.UI.Toolkit.EventDelegate(this.PreviousTab);
 
-            t.SetCell(_peInstallLocLabel, 1, 0, 1, 1);
-            t.SetCell(_proeInstallPointText, 1, 1, 1, 4);
-            t.SetCell(_browsePEInstallBtn, 1, 5, 1, 1);
-            t.SetCell(_peInstallLocExampleLabel, 2, 1, 1, 4);
+            t.SetCell(_peInstallLocLabel, (int)ProeRows.InstallLocation, 0, 1, 1);
+            t.SetCell(_proeInstallPointText, (int)ProeRows.InstallLocation, 1, 1, 4);
+            t.SetCell(_browsePEInstallBtn, (int)ProeRows.InstallLocation, 5, 1, 1);
+            t.SetCell(_peInstallLocExampleLabel, (int)ProeRows.InstallLocationExample, 1, 1, 4);
 
-            t.SetCell(_peStartLabel, 4, 0, 1, 1);
-            t.SetCell(_proeStartCmdText, 4, 1, 1, 4);
-            t.SetCell(_browseStartCmdBtn, 4, 5, 1, 1);
-            t.SetCell(_peStartExampleLabel, 5, 1, 1, 4);
+            t.SetCell(_peStartLabel, (int)ProeRows.StartCmd, 0, 1, 1);
+            t.SetCell(_proeStartCmdText, (int)ProeRows.StartCmd, 1, 1, 4);
+            t.SetCell(_browseStartCmdBtn, (int)ProeRows.StartCmd, 5, 1, 1);
+            t.SetCell(_peStartExampleLabel, (int)ProeRows.StartCmdExample, 1, 1, 4);
 
             
-            t.SetCell(_backBtn, 7, 0, 1, 1);
-            t.SetCell(_peNextBtn, 7, 5, 1, 1);
+            t.SetCell(_backBtn, (int)ProeRows.Navigate, 0, 1, 1);
+            t.SetCell(_peNextBtn, (int)ProeRows.Navigate, 5, 1, 1);
 
             // The empty labels in otherwise unused cells keep those gap rows present in the
             // layout.
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 0, 1);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 3, 2);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 6, 2);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 8, 1);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)ProeRows.StartFill, 1);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)ProeRows.MiddleBuffer1, 2);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)ProeRows.MiddleBuffer2, 2);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)ProeRows.EndFill, 1);
 
             setupTab.SetControl(t);
         }
@@ -1355,24 +1355,24 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             _nxNextBtn.Click += new Melmedex.UI.Toolkit.EventDelegate(this.NextTab);
             _backBtn.Click += new Melmedex.UI.Toolkit.EventDelegate(this.PreviousTab);
 
-            t.SetCell(_nxInstallLocLabel, 1, 0, 1, 1);
-            t.SetCell(_nxInstallPointText, 1, 1, 1, 4);
-            t.SetCell(_browseNXInstallPoint, 1, 5, 1, 1);
-            t.SetCell(_nxInstallLocExampleLabel, 2, 1, 1, 4);
+            t.SetCell(_nxInstallLocLabel, (int)NXRows.InstallLocation, 0, 1, 1);
+            t.SetCell(_nxInstallPointText, (int)NXRows.InstallLocation, 1, 1, 4);
+            t.SetCell(_browseNXInstallPoint, (int)NXRows.InstallLocation, 5, 1, 1);
+            t.SetCell(_nxInstallLocExampleLabel, (int)NXRows.InstallLocationExample, 1, 1, 4);
 
-            t.SetCell(_nxCustomLabel, 4, 0, 1, 1);
-            t.SetCell(_nxCustomDirFilePathText, 4, 1, 1, 4);
-            t.SetCell(_browseNXCustomFileDir, 4, 5, 1, 1);
-            t.SetCell(_nxCustomExampleLabel, 5, 1, 1, 2);
+            t.SetCell(_nxCustomLabel, (int)NXRows.CustomDirectory, 0, 1, 1);
+            t.SetCell(_nxCustomDirFilePathText, (int)NXRows.CustomDirectory, 1, 1, 4);
+            t.SetCell(_browseNXCustomFileDir, (int)NXRows.CustomDirectory, 5, 1, 1);
+            t.SetCell(_nxCustomExampleLabel, (int)NXRows.CustomDirectoryExample, 1, 1, 2);
 
-            t.SetCell(_backBtn, 8, 0, 1, 1);
-            t.SetCell(_nxNextBtn, 8, 5, 1, 1);
+            t.SetCell(_backBtn, (int)NXRows.Navigate, 0, 1, 1);
+            t.SetCell(_nxNextBtn, (int)NXRows.Navigate, 5, 1, 1);
 
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 0, 1);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 3, 2);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 6, 2);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 6, 2);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 9, 1);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)NXRows.StartFill, 1);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)NXRows.MiddleBuffer1, 2);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)NXRows.MiddleBuffer2, 2);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)NXRows.MiddleBuffer2, 2);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)NXRows.EndFill, 1);
 
             setupTab.SetControl(t);
         }
@@ -1485,23 +1485,23 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             _tcNextBtn.Click += new Melmedex.UI.Toolkit.EventDelegate(this.NextTab);
             _backBtn.Click += new Melmedex.UI.Toolkit.EventDelegate(this.PreviousTab);
 
-            t.SetCell(_tcInstallLocLabel, 1, 0, 1, 1);
-            t.SetCell(_tcInstallPointText, 1, 1, 1, 4);
-            t.SetCell(_browseTcInstallBtn, 1, 5, 1, 1);
-            t.SetCell(_tcInstallLocExampleLabel, 2, 1, 1, 4);
+            t.SetCell(_tcInstallLocLabel, (int)TCRows.InstallLocation, 0, 1, 1);
+            t.SetCell(_tcInstallPointText, (int)TCRows.InstallLocation, 1, 1, 4);
+            t.SetCell(_browseTcInstallBtn, (int)TCRows.InstallLocation, 5, 1, 1);
+            t.SetCell(_tcInstallLocExampleLabel, (int)TCRows.InstallLocationExample, 1, 1, 4);
 
-            t.SetCell(_tcDiscriminatorLabel, 4, 0, 1, 1);
+            t.SetCell(_tcDiscriminatorLabel, (int)TCRows.TcDescriminator, 0, 1, 1);
 
-            t.SetCell(_tcDescriminatorText, 4, 1, 1, 4);
-            t.SetCell(_tcDiscriminatorExampleLabel, 5, 1, 1, 4);
+            t.SetCell(_tcDescriminatorText, (int)TCRows.TcDescriminator, 1, 1, 4);
+            t.SetCell(_tcDiscriminatorExampleLabel, (int)TCRows.TcDescriminatorExample, 1, 1, 4);
 
-            t.SetCell(_backBtn, 7, 0, 1, 1);
-            t.SetCell(_tcNextBtn, 7, 5, 1, 1);
+            t.SetCell(_backBtn, (int)TCRows.Navigate, 0, 1, 1);
+            t.SetCell(_tcNextBtn, (int)TCRows.Navigate, 5, 1, 1);
 
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 0, 1);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 3, 2);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 6, 2);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 8, 1);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)TCRows.StartFill, 1);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)TCRows.MiddleBuffer1, 2);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)TCRows.MiddleBuffer2, 2);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)TCRows.EndFill, 1);
 
             setupTab.SetControl(t);
 
@@ -1564,18 +1564,18 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
             _exitBtn = new Melmedex.UI.Toolkit.Button(_cadConfig.getLocalizedString("EXIT"));
             _exitBtn.Click += new Melmedex.UI.Toolkit.EventDelegate(this.exit);
 
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 0, 1);
-            t.SetCell(new Melmedex.UI.Toolkit.Label(), 4, 1);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)ConfigurationRows.StartFill, 1);
+            t.SetCell(new Melmedex.UI.Toolkit.Label(), (int)ConfigurationRows.EndFill, 1);
 
-            t.SetCell(_logFileBtn, 1, 0, 1, NumberColumns / 4);
-            t.SetCell(_unconfigureBtn, 1, NumberColumns / 4, 1, NumberColumns / 4);
-            t.SetCell(_configureBtn, 1, NumberColumns / 2, 1, NumberColumns / 4);
-            t.SetCell(_uninstallBtn, 1, NumberColumns * 3 / 4, 1, NumberColumns / 4);
+            t.SetCell(_logFileBtn, (int)ConfigurationRows.ConfigurationButtons, 0, 1, NumberColumns / 4);
+            t.SetCell(_unconfigureBtn, (int)ConfigurationRows.ConfigurationButtons, NumberColumns / 4, 1, NumberColumns / 4);
+            t.SetCell(_configureBtn, (int)ConfigurationRows.ConfigurationButtons, NumberColumns / 2, 1, NumberColumns / 4);
+            t.SetCell(_uninstallBtn, (int)ConfigurationRows.ConfigurationButtons, NumberColumns * 3 / 4, 1, NumberColumns / 4);
 
-            t.SetCell(_textArea, 2, 0, 1, NumberColumns);
+            t.SetCell(_textArea, (int)ConfigurationRows.OutputDisplay, 0, 1, NumberColumns);
 
-            t.SetCell(_backBtn, 3, 0, 1, NumberColumns / 6);
-            t.SetCell(_exitBtn, 3, NumberColumns * 5 / 6, 1, NumberColumns / 6);
+            t.SetCell(_backBtn, (int)ConfigurationRows.Navigate, 0, 1, NumberColumns / 6);
+            t.SetCell(_exitBtn, (int)ConfigurationRows.Navigate, NumberColumns * 5 / 6, 1, NumberColumns / 6);
             setupTab.SetControl(t);
         }
         #endregion
