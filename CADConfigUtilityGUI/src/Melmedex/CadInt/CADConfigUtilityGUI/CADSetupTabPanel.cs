@@ -194,8 +194,8 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
         /// <summary>
         /// Reads the CAD defaults from the environment and builds all five tabs. Every tab builder
         /// reads _cadConfig for its localized strings, so _cadConfig has to exist before the tabs
-        /// are built. If cadEnvironment is null, _cadConfig stays null and every tab builder fails
-        /// inside its own try block.
+        /// are built. If cadEnvironment is null, _cadConfig stays null and reading the first tab's
+        /// title throws, so no tab is built and the outer catch logs the exception.
         /// </summary>
         public CADSetupTabPanel(CadEnvironment cadEnvironment)
         {
@@ -3127,7 +3127,7 @@ namespace Melmedex.CadInt.CADConfigUtilityGUI
         /// <summary>
         /// Runs the selected products with Unconfigure set and Uninstall cleared. The Teamcenter
         /// path and discriminator come from the fields as last saved by configureCadInterfaces, not
-        /// from the text boxes. Revit is not sent.
+        /// from the text boxes.
         /// </summary>
         private void unconfigureCadInterfaces(object sender, Melmedex.UI.Toolkit.EventArgs args)
         {
