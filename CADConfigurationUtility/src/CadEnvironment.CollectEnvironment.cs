@@ -874,5 +874,5 @@ namespace CADConfigurationUtility
             }
         }
 
-    }   // class CADEnvironment
+    }   // class CadEnvironment
 }
