@@ -171,9 +171,7 @@ namespace CADConfigurationUtility
         /// </summary>
         public Boolean UpdateCADControllerRegistryKeys(eSpaceClaimConfigurationSource source, Boolean bUnconfigure)
         {
-            String pattern = @".";
-            String replace = @"";
-            String RegVersion = String.Join(replace, Version.Split(pattern.ToCharArray()));
+            String RegVersion = RegistryVersion;
 
             String MelmedexGuid = ReleaseValues.GetCADControllerGuid();
             String codebase_fileprefix = "file:///";
